@@ -1,0 +1,203 @@
+#pragma warning disable 1591
+
+namespace MileDor.ClientSide.Shared
+{
+    using System;
+    using System.Threading.Tasks;
+    using global::Microsoft.AspNetCore.Components;
+    using global::Microsoft.AspNetCore.Components.Authorization;
+    using global::Microsoft.AspNetCore.Components.Forms;
+    using global::Microsoft.AspNetCore.Components.Rendering;
+    using global::Microsoft.AspNetCore.Components.Routing;
+    using global::Microsoft.AspNetCore.Components.Web;
+    using global::Microsoft.AspNetCore.Components.Web.Virtualization;
+    using global::Microsoft.AspNetCore.Components.WebAssembly.Http;
+    using global::Microsoft.JSInterop;
+    using Solvalix_Shared_FrontAndBack.RolesEnum;
+    using MileDor.ClientSide.Shared;
+    using MileDor.ClientSide.Resources;
+    using System.Net.Http.Json;
+    using Solvalix_PROJECT;
+    using MudBlazor;
+    public class NavMenu : ComponentBase
+    {
+        private const string HomeIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M10 20v-6h4v6h5v-8h3L12 3 2 12h3v8z\"/>";
+        private const string GridIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M3 3v18h18V3H3zm8 16H5v-6h6v6zm0-8H5V5h6v6zm8 8h-6v-6h6v6zm0-8h-6V5h6v6z\"/>";
+        private const string DashboardIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M3 13h8V3H3v10zm0 8h8v-6H3v6zm10 0h8V11h-8v10zm0-18v6h8V3h-8z\"/>";
+        private const string PeopleIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M16 11c1.66 0 2.99-1.34 2.99-3S17.66 5 16 5c-1.66 0-3 1.34-3 3s1.34 3 3 3zm-8 0c1.66 0 2.99-1.34 2.99-3S9.66 5 8 5C6.34 5 5 6.34 5 8s1.34 3 3 3zm0 2c-2.33 0-7 1.17-7 3.5V19h14v-2.5c0-2.33-4.67-3.5-7-3.5zm8 0c-.29 0-.62.02-.97.05 1.16.84 1.97 1.97 1.97 3.45V19h6v-2.5c0-2.33-4.67-3.5-7-3.5z\"/>";
+        private const string StorageIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M2 20h20v-4H2v4zm2-3h2v2H4v-2zM2 4v4h20V4H2zm4 3H4V5h2v2zm-4 7h20v-4H2v4zm2-3h2v2H4v-2z\"/>";
+
+        [Inject]
+        AuthenticationStateProvider AuthenticationStateProvider { get; set; }
+        MudTheme Theme = new MudTheme();
+        public AuthenticationState authState { get; set; }
+        public int Users { get; set; } = 3;
+        public int Product { get; set; } = 3;
+        public int PanelGlobalSetting { get; set; } = 2;
+
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
+        {
+            builder.OpenComponent<MudPaper>(0);
+            AddPaperParameters(builder, 1);
+            builder.AddComponentParameter(6, "ChildContent", (RenderFragment)(paper =>
+            {
+                paper.OpenComponent<MudNavMenu>(0);
+                paper.AddComponentParameter(1, "Color", Color.Primary);
+                paper.AddComponentParameter(2, "Class", "mud-width-full");
+                paper.AddComponentParameter(3, "ChildContent", (RenderFragment)BuildMenuItems);
+                paper.CloseComponent();
+            }));
+            builder.CloseComponent();
+            builder.AddMarkupContent(7, "\r\n");
+            builder.OpenComponent<MudPaper>(8);
+            AddPaperParameters(builder, 9);
+            builder.AddComponentParameter(14, "ChildContent", (RenderFragment)(paper =>
+            {
+                paper.OpenComponent<NavMenu_LoginLogOut>(0);
+                paper.CloseComponent();
+            }));
+            builder.CloseComponent();
+        }
+
+        private static void AddPaperParameters(RenderTreeBuilder builder, int sequence)
+        {
+            builder.AddComponentParameter(sequence, "Width", "350px");
+            builder.AddComponentParameter(sequence + 1, "Height", "100%");
+            builder.AddComponentParameter(sequence + 2, "Square", true);
+            builder.AddComponentParameter(sequence + 3, "Class", "d-inline-flex py-3 z-0");
+            builder.AddComponentParameter(sequence + 4, "Elevation", 0);
+        }
+
+        private void BuildMenuItems(RenderTreeBuilder menu)
+        {
+            menu.OpenComponent<MudDivider>(0);
+            menu.AddComponentParameter(1, "Class", "my-2");
+            menu.CloseComponent();
+
+            menu.AddContent(2, NavLink("/", HomeIcon, false, Resource.HomePage));
+            menu.AddContent(3, NavLink("/clientside_requestservice", GridIcon, null, Resource.MyRequestServices));
+
+            AddPermissionView(menu, 4, PermissionEnum.Dashboard,
+                NavLink("/Dashbord", DashboardIcon, null, Resource.Dashbord), null);
+
+            if (Users > 0)
+            {
+                AddNavGroup(menu, 10, Resource.Users, group =>
+                {
+                    AddPermissionView(group, 0, PermissionEnum.ActivatedUsers,
+                        NavLink("/users/ActivatedUsers", PeopleIcon, false, Resource.ActivatedUsers), () => Users -= 1);
+                    AddPermissionView(group, 10, PermissionEnum.InactivatedUsers,
+                        NavLink("/users/InactivatedUsers", PeopleIcon, false, Resource.InactivatedUsers), () => Users -= 1);
+                    AddPermissionView(group, 20, PermissionEnum.Roles,
+                        NavLink("/users/Roles", PeopleIcon, false, Resource.Roles), () => Users -= 1);
+                });
+            }
+
+            if (PanelGlobalSetting > 0)
+            {
+                AddNavGroup(menu, 20, Resource.PanelGlobalSetting, group =>
+                {
+                    AddPermissionView(group, 0, PermissionEnum.PaymentInfo,
+                        NavLink("/paymentInfo", GridIcon, false, Resource.PaymentInfoManagement), () => PanelGlobalSetting -= 1);
+                    AddPermissionView(group, 10, PermissionEnum.InactivatedUsers,
+                        NavLink("/smsInfo", GridIcon, false, Resource.SmsInfoManagement), () => PanelGlobalSetting -= 1);
+                });
+            }
+
+            if (Product > 0)
+            {
+                AddNavGroup(menu, 30, Resource.ProductManagement, group =>
+                {
+                    AddPermissionView(group, 0, PermissionEnum.ProductGroup,
+                        NavLink("/productgroup", GridIcon, null, Resource.Management, Resource.ProductGroup), () => Product -= 1);
+                    AddPermissionView(group, 10, PermissionEnum.Product,
+                        NavLink("/product", GridIcon, null, Resource.Management, Resource.Product), () => Product -= 1);
+                });
+            }
+
+            AddPermissionView(menu, 40, PermissionEnum.ServiceRequest,
+                NavLink("/servicerequest", GridIcon, null, Resource.Management, Resource.ServiceRequest), null);
+
+            AddPermissionView(menu, 50, PermissionEnum.Maintenance,
+                NavLink("/maintenance", StorageIcon, null, Resource.Maintenance), null);
+
+            menu.OpenComponent<MudSpacer>(60);
+            menu.CloseComponent();
+        }
+
+        private static void AddNavGroup(RenderTreeBuilder builder, int sequence, string title, RenderFragment childContent)
+        {
+            builder.OpenComponent<MudNavGroup>(sequence);
+            builder.AddComponentParameter(sequence + 1, "Title", title);
+            builder.AddComponentParameter(sequence + 2, "IconColor", Color.Inherit);
+            builder.AddComponentParameter(sequence + 3, "Icon", GridIcon);
+            builder.AddComponentParameter(sequence + 4, "Expanded", false);
+            builder.AddComponentParameter(sequence + 5, "ChildContent", childContent);
+            builder.CloseComponent();
+        }
+
+        private static void AddPermissionView(RenderTreeBuilder builder, int sequence, PermissionEnum permission, RenderFragment authorized, Action notAuthorized)
+        {
+            builder.OpenComponent<AuthorizeView>(sequence);
+            builder.AddComponentParameter(sequence + 1, "Roles", permission.ToIntAsString());
+            builder.AddComponentParameter(sequence + 2, "Authorized", (RenderFragment<AuthenticationState>)(context => authorized));
+            if (notAuthorized != null)
+            {
+                builder.AddComponentParameter(sequence + 3, "NotAuthorized",
+                    (RenderFragment<AuthenticationState>)(context => _ => notAuthorized()));
+            }
+            builder.CloseComponent();
+        }
+
+        private static RenderFragment NavLink(string href, string icon, bool? disabled, params string[] texts)
+        {
+            return builder =>
+            {
+                builder.OpenComponent<MudNavLink>(0);
+                builder.AddComponentParameter(1, "Href", href);
+                builder.AddComponentParameter(2, "IconColor", Color.Inherit);
+                builder.AddComponentParameter(3, "Icon", icon);
+                if (disabled.HasValue)
+                {
+                    builder.AddComponentParameter(4, "Disabled", disabled.Value);
+                }
+                builder.AddComponentParameter(5, "ChildContent", (RenderFragment)(content =>
+                {
+                    for (int i = 0; i < texts.Length; i++)
+                    {
+                        if (i > 0)
+                        {
+                            content.AddMarkupContent(6, " ");
+                        }
+                        content.AddContent(7, texts[i]);
+                    }
+                }));
+                builder.CloseComponent();
+            };
+        }
+
+        protected override async Task OnInitializedAsync()
+        {
+            authState = await AuthenticationStateProvider.GetAuthenticationStateAsync();
+        }
+        bool checkUserIsInRole(string role)
+        {
+            if (authState is not null)
+            {
+                if (authState?.User?.Identity?.IsAuthenticated == true)
+                {
+                    if (authState.User.IsInRole(role))
+                    {
+                        return true;
+                    }
+                    else return false;
+                }
+                else return false;
+            }
+            else
+                return false;
+        }
+    }
+
+}
+#pragma warning restore 1591

@@ -1,0 +1,7 @@
+namespace MileDor.ClientSide.Pages.Dashbord;
+
+using Microsoft.AspNetCore.Components;
+
+[Route("/Dashbord")]
+public partial class Dashbord : ComponentBase {
+}
