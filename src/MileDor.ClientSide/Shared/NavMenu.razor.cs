@@ -17,7 +17,6 @@ namespace MileDor.ClientSide.Shared
     using MileDor.ClientSide.Shared;
     using MileDor.ClientSide.Resources;
     using System.Net.Http.Json;
-    using Solvalix_PROJECT;
     using MudBlazor;
     public class NavMenu : ComponentBase
     {

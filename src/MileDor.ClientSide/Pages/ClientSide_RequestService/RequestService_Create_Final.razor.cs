@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
-using MileDor.Shared.DataTransferObject;
 using System.Net.Http;
 using System.Net.Http.Json;
 

@@ -24,16 +24,9 @@ namespace MileDor.ClientSide.Pages.Product
     using MileDor.ClientSide.Utilities;
     using MileDor.ClientSide.Utilities.CommonDTOs;
     using MileDor.ClientSide.Pages;
-    using MileDor.ClientSide.Pages.BusinessSite;
-    using MileDor.ClientSide.Pages.CMS;
     using MileDor.ClientSide.Pages.ProductGroup;
     using MileDor.ClientSide.Pages.ProductGroup.DTOs;
     using MileDor.ClientSide.Pages.Product;
-    using MileDor.ClientSide.Pages.UserGroup;
-    using MileDor.ClientSide.Pages.Auth;
-    using MileDor.ClientSide.Pages.Accounting;
-    using MileDor.ClientSide.Pages.Admin;
-    using MileDor.ClientSide.Shared.Dialogs;
 
     [global::MileDor.ClientSide.Utilities.CustomAuthorize(global::Solvalix_Shared_FrontAndBack.RolesEnum.PermissionEnum.Product_AddNew)]
     public class DialogProduct_Create : global::Microsoft.AspNetCore.Components.ComponentBase

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
-using MileDor.ClientSide.Extensions;
 using MileDor.ClientSide.Pages.Product.DTOs;
 using MileDor.ClientSide.Pages.Product.Repository.Interfaces;
 using MileDor.ClientSide.Pages.ProductGroup.DTOs;
@@ -14,8 +13,6 @@ using MileDor.ClientSide.Utilities;
 using Solvalix_Shared_FrontAndBack.RolesEnum;
 using System.Linq;
 using MileDor.ClientSide.Utilities.CommonDTOs.ApiResponseViewmodel;
-using Solvalix_Shared_FrontAndBack.PropertyEnums;
-using Solvalix_Shared_FrontAndBack.DTOsEnums;
 
 
 namespace MileDor.ClientSide.Pages.Product;   

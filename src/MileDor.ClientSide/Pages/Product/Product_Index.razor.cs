@@ -7,7 +7,7 @@ using MileDor.ClientSide.Pages.Product.DTOs;
 using MileDor.ClientSide.Pages.Product.Repository.Interfaces;
 using MileDor.ClientSide.Resources;
 using MileDor.ClientSide.Utilities;
-using static Solvalix_Shared_FrontAndBack.RolesEnum;
+using Solvalix_Shared_FrontAndBack.RolesEnum;
 
 namespace MileDor.ClientSide.Pages.Product
 {

@@ -6,15 +6,11 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 using MileDor.ClientSide.Pages.ProductGroup.DTOs;
-using MileDor.ClientSide.Pages.ProductGroup.Enums;
 using Solvalix_Shared_FrontAndBack.RolesEnum;
-using MileDor.ClientSide.Pages.ProductGroup.Repository.Implementation;
 using MileDor.ClientSide.Pages.ProductGroup.Repository.Interfaces;
 using MileDor.ClientSide.Resources;
 using MileDor.ClientSide.Utilities.CommonDTOs.ApiResponseViewmodel;
-using MileDor.ClientSide.Utilities.CommonEnums;
 using System.Net.Http.Headers;
-using static MudBlazor.CategoryTypes;
 
 namespace MileDor.ClientSide.Pages.ProductGroup;
 

@@ -5,8 +5,6 @@ namespace MileDor.ClientSide.Pages.RequestService
     using Microsoft.AspNetCore.Components;
     using MudBlazor;
     using Solvalix_Shared_FrontAndBack.RolesEnum;
-    using MileDor.ClientSide.Pages.Product.Dialog_Product_Create;
-    using MileDor.ClientSide.Pages.Product.Dialog_Product_Edit;
     using MileDor.ClientSide.Pages.Product.Repository.Interfaces;
     using MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create;
     using MileDor.ClientSide.Pages.RequestService.DTOs;

@@ -4,7 +4,6 @@ using MudBlazor;
 using Solvalix_Shared_FrontAndBack.RolesEnum;
 using MileDor.ClientSide.Pages.PanelGlobalSetting.PaymentInfo.DTOs;
 using MileDor.ClientSide.Pages.PanelGlobalSetting.PaymentInfo.Repository.Interfaces;
-using MileDor.ClientSide.Services.ResourceLanguage;
 using MileDor.ClientSide.Utilities;
 
 namespace MileDor.ClientSide.Pages.PanelGlobalSetting.PaymentInfo;

@@ -8,7 +8,6 @@ using MileDor.ClientSide.Utilities;
 using MileDor.ClientSide.Resources;
 using Solvalix_Shared_FrontAndBack.RolesEnum;
 using System.Security.Claims;
-using MileDor.ClientSide.Utilities.Constantss;
 using System.Text.Json;
 namespace MileDor.ClientSide.Pages.PanelGlobalSetting.PaymentInfo
 {

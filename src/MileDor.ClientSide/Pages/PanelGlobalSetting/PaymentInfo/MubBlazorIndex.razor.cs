@@ -11,10 +11,8 @@ using Solvalix_Shared_FrontAndBack.RolesEnum;
 using MileDor.ClientSide.Utilities;
 using System.Net.Http;
 using System.Security.Cryptography;
-using Solvalix_Shared_FrontAndBack.ResultDTOs.GenericResult;
 using System.Dynamic;
 using MudBlazor.Extensions;
-using MileDor.ClientSide.Repository.Interfaces;
 using MileDor.ClientSide.Pages.PanelGlobalSetting.PaymentInfo.Repository.Interfaces;
 using MileDor.ClientSide.Utilities.CommonDTOs.ApiResponseViewmodel;
 

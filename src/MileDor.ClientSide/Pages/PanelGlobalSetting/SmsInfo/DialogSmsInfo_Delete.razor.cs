@@ -5,9 +5,8 @@ using MudBlazor;
 using MileDor.ClientSide.Pages.PanelGlobalSetting.SmsInfo.DTOs;
 using MileDor.ClientSide.Pages.PanelGlobalSetting.SmsInfo.Repository.Interfaces;
 using MileDor.ClientSide.Resources;
-using MileDor.ClientSide.Resources.Utilities;
 using MileDor.ClientSide.Utilities;
-using static MileDor.ClientSide.Utilities.CommonDTOs.ApiResponseViewmodel;
+using MileDor.ClientSide.Utilities.CommonDTOs.ApiResponseViewmodel;
 
 namespace MileDor.ClientSide.Pages.PanelGlobalSetting.SmsInfo
 {

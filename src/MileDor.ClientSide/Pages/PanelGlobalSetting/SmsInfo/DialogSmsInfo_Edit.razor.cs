@@ -7,7 +7,6 @@ using Solvalix_Shared_FrontAndBack.RolesEnum;
 using MileDor.ClientSide.Utilities;
 using MileDor.ClientSide.Pages.PanelGlobalSetting.SmsInfo.DTOs;
 using MileDor.ClientSide.Utilities.CommonDTOs.ApiResponseViewmodel;
-using MileDor.ClientSide.Utilities.CommonDTOs.StatusViewModel;
 
 namespace MileDor.ClientSide.Pages.PanelGlobalSetting.SmsInfo
 {

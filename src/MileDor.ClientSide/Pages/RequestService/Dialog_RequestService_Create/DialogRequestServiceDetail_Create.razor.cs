@@ -1,4 +1,3 @@
-using MileDor.ClientSide.Helpers.StringExtentions;
 using MileDor.ClientSide.Pages.ProductGroup.DTOs;
 using MileDor.ClientSide.Pages.ProductGroup.Repository.Interfaces;
 using MileDor.ClientSide.Pages.RequestService.DTOs;
@@ -13,12 +12,8 @@ using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using MudBlazor;
-using Solvalix_Shared_FrontAndBack.Common.StaticClass;
 using System.IO;
 using System.Net.Http.Headers;
-using static MileDor.ClientSide.Pages.RequestService.DTOs.RequestService;
-using static Solvalix_Shared_FrontAndBack.Common.StaticClass.StaticEntityTypeName;
-using MileDor.ClientSide.Pages.Product.Entities;
 using MileDor.ClientSide.Pages.Product.Repository.Interfaces;
 using MileDor.ClientSide.Pages.Product.DTOs;
 

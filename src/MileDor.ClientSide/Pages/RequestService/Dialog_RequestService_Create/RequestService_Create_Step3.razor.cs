@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using MileDor.ClientSide.Extensions;
 using MileDor.ClientSide.Pages.Product.Repository.Interfaces;
 using MileDor.ClientSide.Pages.RequestService.DTOs;
 using MileDor.ClientSide.Pages.RequestService.Repository.Interfaces;

@@ -13,11 +13,8 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
     using MudBlazor.Charts;
     using MudBlazor.Interfaces;
     using MudBlazor.Interop;
-    using MudBlazor.ThemeManager;
     using MudBlazor.Utilities;
-    using MileDor.Shared.DTOs.RequestServiceAggregate;
     using MileDor.ClientSide;
-    using MileDor.ClientSide.Pages.Dialog_RequestService_Create;
     using MileDor.ClientSide.Pages.Product.DTOs;
     using MileDor.ClientSide.Pages.Product.Repository.Interfaces;
     using MileDor.ClientSide.Pages.ProductGroup.DTOs;

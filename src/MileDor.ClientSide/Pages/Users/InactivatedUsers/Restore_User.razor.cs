@@ -3,7 +3,7 @@ using MudBlazor;
 using Solvalix_Shared_FrontAndBack.RolesEnum;
 using MileDor.ClientSide.Pages.Users.Repository.Interfaces;
 using MileDor.ClientSide.Utilities;
-using static MileDor.ClientSide.Utilities.CommonDTOs.ApiResponseViewmodel;
+using MileDor.ClientSide.Utilities.CommonDTOs.ApiResponseViewmodel;
 
 namespace MileDor.ClientSide.Pages.Users.InactivatedUsers
 {

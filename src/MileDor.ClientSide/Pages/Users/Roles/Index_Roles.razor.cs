@@ -11,7 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using static Solvalix_Shared_FrontAndBack.RolesEnum;
+using Solvalix_Shared_FrontAndBack.RolesEnum;
 
 namespace MileDor.ClientSide.Pages.Users.Roles
 {

@@ -1,8 +1,6 @@
 using MileDor.ClientSide.Utilities.CommonDTOs.Common;
-using MileDor.ClientSide.Pages.PanelGlobalSetting.SliderManager.DTOs;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using MileDor.ClientSide.Pages.PanelIdentity.Account.DTOs;
 
 namespace MileDor.ClientSide.Pages.PanelGlobalSetting.PaymentInfo.DTOs
 {

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using MileDor.ClientSide.Resources;
 using MileDor.ClientSide.Pages.PanelGlobalSetting.PaymentInfo.DTOs;
 using MileDor.ClientSide.Pages.PanelGlobalSetting.PaymentInfo.Repository.Interfaces;
-using MileDor.ClientSide.Pages.PanelIdentity.Account.DTOs;
 using MileDor.ClientSide.Utilities.CommonDTOs.ApiResponseViewmodel;
 using System.Net.Http.Headers;
 using System.Text;

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using MileDor.ClientSide.Pages.PanelGlobalSetting.SmsInfo.DTOs;
 using MileDor.ClientSide.Pages.PanelGlobalSetting.SmsInfo.Repository.Interfaces;
-using MileDor.ClientSide.Pages.PanelGlobalSetting.Users.DTOs;
 using MileDor.ClientSide.Resources;
 using MileDor.ClientSide.Utilities.CommonDTOs.ApiResponseViewmodel;
 using System.Net.Http.Headers;

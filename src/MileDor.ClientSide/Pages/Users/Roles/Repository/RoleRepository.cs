@@ -1,13 +1,11 @@
 using Newtonsoft.Json;
 using MileDor.ClientSide.Pages.Users.Roles.DTOs;
 using MileDor.ClientSide.Pages.Users.Roles.Repository.Interfaces;
-using MileDor.ClientSide.Utilities.Http;
 using MileDor.ClientSide.Utilities.CommonDTOs.ApiResponseViewmodel;
 using System.Net.Http;
 using System.Net.Http.Json;
 using System.Text;
 using MudBlazor;
-using MileDor.ClientSide.Pages.Generall.UserLogs.DTOs;
 
 namespace MileDor.ClientSide.Pages.Users.Roles.Repository
 {

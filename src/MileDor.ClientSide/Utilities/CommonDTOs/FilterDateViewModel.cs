@@ -1,0 +1,6 @@
+namespace MileDor.ClientSide.Utilities.CommonDTOs
+{
+    public class FilterDateViewModel
+    {
+    }
+}
