@@ -52,6 +52,16 @@ public class Store
         return table;
     }
 
+    // An image the client sent as a data URL is written to the images folder as name.extension.
+    public void SaveImage(string? dataUrl, string name)
+    {
+        if (dataUrl == null || !dataUrl.StartsWith("data:") || !dataUrl.Contains(";base64,"))
+            return;
+        var type = dataUrl[5..dataUrl.IndexOf(';')];
+        var extension = type.Contains('/') ? type[(type.IndexOf('/') + 1)..] : "bin";
+        File.WriteAllBytes(Path.Combine(ImagesFolder, $"{name}.{extension}"), Convert.FromBase64String(dataUrl[(dataUrl.IndexOf(',') + 1)..]));
+    }
+
     public string Backup()
     {
         lock (Lock)
