@@ -48,10 +48,6 @@ public class CustomAuthStateProvider : AuthenticationStateProvider
                 return new AuthenticationState(new ClaimsPrincipal());
             }
         }
-        else
-        {
-            return new AuthenticationState(new ClaimsPrincipal());
-        }
 
         var result = new AuthenticationState(new ClaimsPrincipal(identity));
 

@@ -3,7 +3,9 @@ using Bunit;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using MileDor.ClientSide;
 using MileDor.ClientSide.Services;
 using Newtonsoft.Json.Linq;
@@ -32,6 +34,7 @@ public abstract class ClientTest : IAsyncLifetime
         Ctx.JSInterop.Mode = JSRuntimeMode.Loose;
         Ctx.JSInterop.AddInvocationHandler(new LocalStorageRead(LocalStorage));
         Ctx.JSInterop.AddInvocationHandler(new LocalStorageWrite(LocalStorage));
+        Ctx.Services.RemoveAll<IAuthorizationService>(); // bUnit's placeholder
         Ctx.Services.AddAuthorizationCore();
         Ctx.Services.AddCustomServiceToClient();
         Ctx.Services.AddHttpClient("DefaultHttpClient", client => client.BaseAddress = Api.Server.BaseAddress)
