@@ -1,5 +1,6 @@
 // Stand-in for the MileDor backend API server (not in this repository): its in-memory store.
 // Each table keeps the JSON objects the client sends, with the ids and dates the server assigns.
+using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using Solvalix_Shared_FrontAndBack.RolesEnum;
@@ -65,7 +66,7 @@ public class Store
     public string Backup()
     {
         lock (Lock)
-            return JsonSerializer.Serialize(_tables, new JsonSerializerOptions { WriteIndented = true });
+            return JsonSerializer.Serialize(_tables, new JsonSerializerOptions { WriteIndented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
     }
 }
 

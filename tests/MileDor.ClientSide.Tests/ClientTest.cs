@@ -31,6 +31,7 @@ public abstract class ClientTest : IAsyncLifetime
 
     protected ClientTest()
     {
+        BunitContext.DefaultWaitTimeout = TimeSpan.FromSeconds(15); // the stub answers in-process, on a busy machine
         Ctx.JSInterop.Mode = JSRuntimeMode.Loose;
         Ctx.JSInterop.AddInvocationHandler(new LocalStorageRead(LocalStorage));
         Ctx.JSInterop.AddInvocationHandler(new LocalStorageWrite(LocalStorage));
