@@ -284,6 +284,11 @@ namespace MileDor.ClientSide.Pages.PanelGlobalSetting.PaymentInfo
                             stack.AddComponentParameter(140, "Variant", Variant.Filled);
                             stack.AddAttribute(141, "ChildContent", (RenderFragment)(button => button.AddContent(142, Resources.Resource.Edit)));
                             stack.CloseComponent();
+                            stack.OpenComponent<MudButton>(164);
+                            stack.AddComponentParameter(165, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialogPaymentInfoViewModel_Delete(context.PaymentInfoID)));
+                            stack.AddComponentParameter(166, "Color", Color.Error);
+                            stack.AddAttribute(167, "ChildContent", (RenderFragment)(button => button.AddContent(168, Resources.Resource.Delete)));
+                            stack.CloseComponent();
                         }));
                         td.CloseComponent();
                     }));
