@@ -1,7 +1,6 @@
 extern alias Stub;
 using AngleSharp.Dom;
 using Bunit;
-using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using System.Text.Json.Nodes;
 
@@ -10,14 +9,6 @@ namespace MileDor.ClientSide.Tests;
 // J9 payment gateways (/paymentInfo) and J10 SMS panels (/smsInfo).
 public class SettingsTests : ClientTest
 {
-    // bUnit registers a placeholder IAuthorizationService that AddAuthorizationCore (TryAdd) leaves in place.
-    // The default one-second wait is too short for this shared, busy machine.
-    public SettingsTests()
-    {
-        Ctx.Services.AddSingleton<IAuthorizationService, DefaultAuthorizationService>();
-        BunitContext.DefaultWaitTimeout = TimeSpan.FromSeconds(10);
-    }
-
     private List<JsonObject> Table(string name) => Api.Services.GetRequiredService<Stub::MileDor.Api.Stub.Store>().Table(name);
 
     private static IElement Row(IRenderedComponent<App> app, string text) => app.FindAll("tbody tr").Single(r => r.TextContent.Contains(text));
