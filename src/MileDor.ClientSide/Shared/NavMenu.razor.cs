@@ -140,11 +140,6 @@ namespace MileDor.ClientSide.Shared
             builder.OpenComponent<AuthorizeView>(sequence);
             builder.AddComponentParameter(sequence + 1, "Roles", permission.ToIntAsString());
             builder.AddComponentParameter(sequence + 2, "Authorized", (RenderFragment<AuthenticationState>)(context => authorized));
-            if (notAuthorized != null)
-            {
-                builder.AddComponentParameter(sequence + 3, "NotAuthorized",
-                    (RenderFragment<AuthenticationState>)(context => _ => notAuthorized()));
-            }
             builder.CloseComponent();
         }
 
@@ -178,6 +173,10 @@ namespace MileDor.ClientSide.Shared
         protected override async Task OnInitializedAsync()
         {
             authState = await AuthenticationStateProvider.GetAuthenticationStateAsync();
+            // A group shows when the user may see one of its links (counting in NotAuthorized fell again on every render).
+            Users = new[] { PermissionEnum.ActivatedUsers, PermissionEnum.InactivatedUsers, PermissionEnum.Roles }.Count(p => checkUserIsInRole(p.ToIntAsString()));
+            PanelGlobalSetting = new[] { PermissionEnum.PaymentInfo, PermissionEnum.InactivatedUsers }.Count(p => checkUserIsInRole(p.ToIntAsString()));
+            Product = new[] { PermissionEnum.ProductGroup, PermissionEnum.Product }.Count(p => checkUserIsInRole(p.ToIntAsString()));
         }
         bool checkUserIsInRole(string role)
         {
