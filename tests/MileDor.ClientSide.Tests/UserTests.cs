@@ -1,0 +1,232 @@
+extern alias Stub;
+using System.IdentityModel.Tokens.Jwt;
+using System.Text;
+using System.Text.Json.Nodes;
+using AngleSharp.Dom;
+using Bunit;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
+using Store = Stub::MileDor.Api.Stub.Store;
+
+namespace MileDor.ClientSide.Tests;
+
+// Users (J6, J7), roles (J8) and permissions taking effect (J4), through the pages and the stub's User and Role API.
+public class UserTests : ClientTest
+{
+    // The pages answer through the stub in-process; a machine shared with other builds needs longer than bUnit's 1 s.
+    public UserTests() => BunitContext.DefaultWaitTimeout = TimeSpan.FromSeconds(10);
+
+    private Store Store => Api.Services.GetRequiredService<Store>();
+
+    private void SeedRole(string name, params int[] permissions)
+    {
+        lock (Store.Lock)
+            Store.Table("Roles").Add(new JsonObject { ["Id"] = Guid.NewGuid().ToString(), ["Name"] = name, ["Permissions"] = new JsonArray(permissions.Select(p => (JsonNode)p).ToArray()) });
+    }
+
+    private void SeedUser(string userName, string phoneNumber, bool deleted, params string[] roles)
+    {
+        lock (Store.Lock)
+            Store.Table("Users").Add(new JsonObject
+            {
+                ["Id"] = Guid.NewGuid().ToString(), ["UserName"] = userName, ["Password"] = "Pass@1234", ["PhoneNumber"] = phoneNumber,
+                ["FirstNameAndLastName"] = "کاربر آزمایشی", ["IsDeleted"] = deleted, ["Roles"] = new JsonArray(roles.Select(r => (JsonNode)r).ToArray()),
+                ["CreateDate"] = DateTime.Now, ["UpdateDate"] = DateTime.Now,
+            });
+    }
+
+    private async Task<JObject> PostAsync(string url, string json, string? token = null)
+    {
+        var request = new HttpRequestMessage(HttpMethod.Post, url) { Content = new StringContent(json, Encoding.UTF8, "application/json") };
+        if (token != null)
+            request.Headers.Authorization = new("Bearer", token);
+        return JObject.Parse(await (await Api.CreateClient().SendAsync(request)).Content.ReadAsStringAsync());
+    }
+
+    private Task<JObject> PasswordLoginAsync(string userName, string password)
+        => PostAsync("/api/v1/Auth/LoginWithUserNameByPasswordAsync", $"{{\"UserName\":\"{userName}\",\"Password\":\"{password}\"}}");
+
+    private static IElement Row(IRenderedComponent<App> app, string text) => app.FindAll("tr").First(r => r.TextContent.Contains(text));
+
+    private static IElement Input(IRenderedComponent<App> app, string label)
+        => app.FindAll(".mud-dialog .mud-input-control").First(c => c.QuerySelector("label")?.TextContent.Trim() == label).QuerySelector("input")!;
+
+    private static void Click(IRenderedComponent<App> app, string selector, string text)
+        => app.WaitForElements(selector).First(e => e.TextContent.Trim() == text).Click();
+
+    private static void Choose(IRenderedComponent<App> app, params string[] items)
+    {
+        app.WaitForAssertion(() =>
+        {
+            if (app.FindAll(".mud-popover-open").Count == 0)
+                app.Find(".mud-dialog .mud-select .mud-input-control").Click();
+            Assert.Contains(app.FindAll(".mud-popover-open .mud-list-item"), e => e.TextContent.Trim() == items[0]);
+        });
+        foreach (var item in items)
+            Click(app, ".mud-popover-open .mud-list-item", item);
+    }
+
+    private static void RowMenu(IRenderedComponent<App> app, string row, string item)
+    {
+        Row(app, row).QuerySelector(".mud-menu button")!.Click();
+        Click(app, ".mud-popover-open .mud-list-item", item);
+    }
+
+    private static void Submit(IRenderedComponent<App> app, string expectedMessage)
+    {
+        app.Find(".mud-dialog button[type=submit]").Click();
+        app.WaitForAssertion(() => Assert.Contains(expectedMessage, app.Find(".mud-snackbar").TextContent));
+    }
+
+    [Fact]
+    public async Task J6_AdminCreatesEditsChangesThePasswordOfAndDisablesAUser()
+    {
+        SeedRole("Operator", 60);
+        await LogInAsync();
+        var app = RenderApp("/users/ActivatedUsers");
+        app.WaitForAssertion(() => Row(app, "admin"));
+
+        app.Find("div.mb-5 button").Click();
+        Choose(app, "Operator");
+        Input(app, "نام کاربری").Change("admin");
+        Input(app, "ایمیل").Change("sara@example.com");
+        Input(app, "تلفن همراه").Change("09121112233");
+        Input(app, "رمز عبور").Change("Sara@1234");
+        Input(app, "تکرار رمز عبور").Change("Sara@9999");
+        Submit(app, "کلمه عبور خالی است یا با تکرار آن یکسان نیست");
+        Input(app, "تکرار رمز عبور").Change("Sara@1234");
+        Submit(app, "این نام کاربری قبلا ثبت شده است");
+        Input(app, "نام کاربری").Change("sara");
+        Submit(app, "کاربر با موفقیت ایجاد شد");
+        app.WaitForAssertion(() => Assert.Contains("sara@example.com", Row(app, "sara").TextContent));
+        lock (Store.Lock)
+            Assert.Equal("Operator", (string)Store.Table("Users").Single(u => (string)u["UserName"]! == "sara")["Roles"]![0]!);
+
+        Row(app, "sara").QuerySelector("button")!.Click();
+        app.WaitForAssertion(() => Assert.Equal("sara", Input(app, "نام کاربری").GetAttribute("value")));
+        Input(app, "ایمیل").Change("sara.ahmadi@example.com");
+        Submit(app, "کاربر با موفقیت ویرایش شد");
+        app.WaitForAssertion(() => Assert.Contains("sara.ahmadi@example.com", Row(app, "sara").TextContent));
+
+        RowMenu(app, "sara", "تغییر رمز عبور");
+        app.WaitForAssertion(() => Input(app, "رمز عبور فعلی").Change("wrong"));
+        Input(app, "رمز عبور جدید").Change("Sara@5678");
+        Input(app, "تکرار رمز عبور جدید").Change("Sara@5678");
+        Submit(app, "کلمه عبور فعلی اشتباه است");
+        Input(app, "رمز عبور فعلی").Change("Sara@1234");
+        Submit(app, "کلمه عبور با موفقیت تغییر کرد");
+        Assert.True((bool)(await PasswordLoginAsync("sara", "Sara@5678"))["Success"]!);
+
+        RowMenu(app, "sara", "غیرفعال‌سازی");
+        Click(app, ".mud-dialog button", "غیرفعال‌سازی");
+        app.WaitForAssertion(() => Assert.DoesNotContain(app.FindAll("tr"), r => r.TextContent.Contains("sara")));
+        Assert.False((bool)(await PasswordLoginAsync("sara", "Sara@5678"))["Success"]!);
+    }
+
+    [Fact]
+    public async Task J7_AdminFindsADisabledUserAndRestoresThem()
+    {
+        SeedUser("reza", "09123334455", deleted: true);
+        await LogInAsync();
+        var app = RenderApp("/users/InactivatedUsers");
+
+        app.WaitForAssertion(() => Row(app, "reza"));
+        Assert.DoesNotContain(app.FindAll("tr"), r => r.TextContent.Contains("admin"));
+        Click(app, "tr button", "بازیابی");
+        Click(app, ".mud-dialog button", "بازیابی");
+        app.WaitForAssertion(() => Assert.DoesNotContain(app.FindAll("tr"), r => r.TextContent.Contains("reza")));
+        Assert.True((bool)(await PasswordLoginAsync("reza", "Pass@1234"))["Success"]!);
+    }
+
+    [Fact]
+    public async Task J8_AdminCreatesRenamesGivesPermissionsToAndDeletesRoles()
+    {
+        SeedRole("Temp");
+        await LogInAsync();
+        var app = RenderApp("/users/Roles");
+        app.WaitForAssertion(() => Row(app, "Temp"));
+
+        app.Find("div.mb-5 button").Click();
+        app.WaitForAssertion(() => Input(app, "نام نقش").Change("Operatr"));
+        Submit(app, "نقش با موفقیت ایجاد شد");
+        app.WaitForAssertion(() => Row(app, "Operatr"));
+
+        Row(app, "Operatr").QuerySelector("button")!.Click();
+        app.WaitForAssertion(() => Assert.Equal("Operatr", Input(app, "نام نقش").GetAttribute("value")));
+        Input(app, "نام نقش").Change("Operator");
+        Submit(app, "نقش با موفقیت ویرایش شد");
+        app.WaitForAssertion(() => Row(app, "Operator"));
+
+        RowMenu(app, "Operator", "تعیین دسترسی‌های نقش");
+        Choose(app, "منوی گروه‌های محصول", "منوی محصولات");
+        Click(app, ".mud-dialog button", "ذخیره");
+        app.WaitForAssertion(() => Assert.Empty(app.FindAll(".mud-dialog")));
+
+        RowMenu(app, "Temp", "حذف");
+        Click(app, ".mud-dialog button", "ذخیره");
+        app.WaitForAssertion(() => Assert.DoesNotContain(app.FindAll("tr"), r => r.TextContent.Contains("Temp")));
+        lock (Store.Lock)
+        {
+            Assert.Equal(new[] { "Admin", "Operator" }, Store.Table("Roles").Select(r => (string)r["Name"]!));
+            Assert.Equal(new[] { 60, 62 }, Store.Table("Roles")[1]["Permissions"]!.AsArray().Select(p => (int)p!).Order());
+        }
+    }
+
+    [Fact]
+    public async Task J4_AUserSeesOnlyTheLinksAndPagesTheirRolesPermit()
+    {
+        SeedRole("Operator", 11, 60);
+        SeedUser("sara", "09121112233", deleted: false, "Operator");
+        await LogInAsync("sara", "Pass@1234");
+        var app = RenderApp("/users/Roles");
+
+        app.WaitForAssertion(() =>
+        {
+            Assert.Contains("دسترسی ندارید!", app.Markup);
+            Assert.Equal(new[] { "صفحه اصلی", "درخواست‌های من", "کاربران فعال", "مدیریت گروه محصول" },
+                app.FindAll("a.mud-nav-link").Select(a => a.TextContent.Trim()));
+            Assert.Equal(new[] { "کاربران", "مدیریت محصولات" }, app.FindAll(".mud-nav-group > button").Select(g => g.TextContent.Trim()));
+        });
+    }
+
+    [Fact]
+    public async Task ANewLoginCarriesThePermissionsOfTheUsersRolesAsTheyAreThen()
+    {
+        SeedRole("Operator", 60);
+        SeedUser("sara", "09121112233", deleted: false, "Operator");
+        static string[] Roles(JObject login) => new JwtSecurityTokenHandler().ReadJwtToken((string)login["Data"]!).Claims
+            .Where(c => c.Type.EndsWith("role")).Select(c => c.Value).Order().ToArray();
+        Assert.Equal(new[] { "60", "Operator" }, Roles(await PasswordLoginAsync("sara", "Pass@1234")));
+
+        var admin = (string)(await PasswordLoginAsync("admin", "Admin@1234"))["Data"]!;
+        string roleId;
+        lock (Store.Lock)
+            roleId = (string)Store.Table("Roles").Single(r => (string)r["Name"]! == "Operator")["Id"]!;
+        await PostAsync("/api/v1/Role/SelectRolePermission", $"{{\"RoleID\":\"{roleId}\",\"RolePermissionSelected\":[11,1,999]}}", admin);
+        var client = Api.CreateClient();
+        client.DefaultRequestHeaders.Authorization = new("Bearer", admin);
+        await client.PutAsync("/api/v1/Role/EditRole", new StringContent($"{{\"Id\":\"{roleId}\",\"Name\":\"Clerk\"}}", Encoding.UTF8, "application/json"));
+        Assert.Equal(new[] { "1", "11", "Clerk" }, Roles(await PasswordLoginAsync("sara", "Pass@1234")));
+
+        await client.DeleteAsync("/api/v1/Role/HardDeleteRole/" + roleId);
+        Assert.Empty(Roles(await PasswordLoginAsync("sara", "Pass@1234")));
+    }
+
+    [Fact]
+    public async Task TheUserApiRefusesATakenMobileNumberAndTheAdminDisablingThemself()
+    {
+        var admin = (string)(await PasswordLoginAsync("admin", "Admin@1234"))["Data"]!;
+        var taken = await PostAsync("/api/v1/user/CreateUserAsync",
+            "{\"UserName\":\"sara\",\"PhoneNumber\":\"09120000000\",\"Password\":\"a\",\"RePassword\":\"a\",\"selectedRoles\":[]}", admin);
+        Assert.Equal("این شماره همراه قبلا ثبت شده است", (string)taken["Message"]!);
+
+        var client = Api.CreateClient();
+        client.DefaultRequestHeaders.Authorization = new("Bearer", admin);
+        string adminId;
+        lock (Store.Lock)
+            adminId = (string)Store.Table("Users")[0]["Id"]!;
+        var disable = JObject.Parse(await (await client.DeleteAsync("/api/v1/user/SoftDeleteUserByIdAsync/" + adminId)).Content.ReadAsStringAsync());
+        Assert.False((bool)disable["Success"]!);
+        Assert.True((bool)(await PasswordLoginAsync("admin", "Admin@1234"))["Success"]!);
+    }
+}
