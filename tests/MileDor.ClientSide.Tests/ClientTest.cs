@@ -37,8 +37,6 @@ public abstract class ClientTest : IAsyncLifetime
         Ctx.JSInterop.AddInvocationHandler(new LocalStorageWrite(LocalStorage));
         Ctx.Services.RemoveAll<IAuthorizationService>(); // bUnit's placeholder
         Ctx.Services.AddAuthorizationCore();
-        // bUnit's own placeholder IAuthorizationService would otherwise answer AuthorizeView for a logged-in user.
-        Ctx.Services.AddSingleton<Microsoft.AspNetCore.Authorization.IAuthorizationService, Microsoft.AspNetCore.Authorization.DefaultAuthorizationService>();
         Ctx.Services.AddCustomServiceToClient();
         Ctx.Services.AddHttpClient("DefaultHttpClient", client => client.BaseAddress = Api.Server.BaseAddress)
             .AddHttpMessageHandler<AuthorizationHeaderHandler>()

@@ -13,8 +13,6 @@ namespace MileDor.ClientSide.Tests;
 // Users (J6, J7), roles (J8) and permissions taking effect (J4), through the pages and the stub's User and Role API.
 public class UserTests : ClientTest
 {
-    // The pages answer through the stub in-process; a machine shared with other builds needs longer than bUnit's 1 s.
-    public UserTests() => BunitContext.DefaultWaitTimeout = TimeSpan.FromSeconds(10);
 
     private Store Store => Api.Services.GetRequiredService<Store>();
 
