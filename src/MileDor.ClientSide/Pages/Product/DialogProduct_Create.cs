@@ -133,12 +133,12 @@ namespace MileDor.ClientSide.Pages.Product
                                     __builder7.AddMarkupContent(100, "\r\n                                ");
                                     __builder7.OpenElement(101, "div");
                                     __builder7.AddAttribute(102, "class", "col-xxl-6 col-xl-6 col-lg-6 col-md-12 col-sm-12 col-xs-12 ");
-                                    __Blazor.MileDor.ClientSide.Pages.Product.DialogProduct_Create.TypeInference.CreateMudNumericField_3(__builder7, 103, 104, global::MileDor.ClientSide.Resources.Resource.Priority, 105, false, 106, global::MudBlazor.Variant.Outlined, 107, true, 108, () => model.Priority, 109, model.Priority, 110, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.Nullable<System.Double>>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<System.Nullable<System.Double>>(this, __value => model.Priority = __value, model.Priority)));
+                                    __Blazor.MileDor.ClientSide.Pages.Product.DialogProduct_Create.TypeInference.CreateMudNumericField_3(__builder7, 103, 104, global::MileDor.ClientSide.Resources.Resource.Priority, 105, false, 106, global::MudBlazor.Variant.Outlined, 107, 0, 108, () => model.Priority, 109, model.Priority, 110, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.Nullable<System.Double>>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<System.Nullable<System.Double>>(this, __value => model.Priority = __value, model.Priority)));
                                     __builder7.CloseElement();
                                     __builder7.AddMarkupContent(111, "\r\n\r\n                                ");
                                     __builder7.OpenElement(112, "div");
                                     __builder7.AddAttribute(113, "class", "col-xxl-6 col-xl-6 col-lg-6 col-md-12 col-sm-12 col-xs-12 ");
-                                    __Blazor.MileDor.ClientSide.Pages.Product.DialogProduct_Create.TypeInference.CreateMudNumericField_4(__builder7, 114, 115, global::MileDor.ClientSide.Resources.Resource.Tax, 116, false, 117, global::MudBlazor.Variant.Outlined, 118, true, 119, () => model.Tax, 120, model.Tax, 121, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.Double>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<System.Double>(this, __value => model.Tax = __value, model.Tax)));
+                                    __Blazor.MileDor.ClientSide.Pages.Product.DialogProduct_Create.TypeInference.CreateMudNumericField_4(__builder7, 114, 115, global::MileDor.ClientSide.Resources.Resource.Tax, 116, false, 117, global::MudBlazor.Variant.Outlined, 118, 0, 119, () => model.Tax, 120, model.Tax, 121, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.Double>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<System.Double>(this, __value => model.Tax = __value, model.Tax)));
                                     __builder7.CloseElement();
                                     __builder7.AddMarkupContent(122, "\r\n                                ");
                                     __builder7.OpenElement(123, "div");
@@ -477,7 +477,7 @@ namespace __Blazor.MileDor.ClientSide.Pages.Product.DialogProduct_Create
         __builder.AddComponentParameter(__seq6, "ValueChanged", __arg6);
         __builder.CloseComponent();
         }
-        public static void CreateMudNumericField_3<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::System.Boolean __arg1, int __seq2, global::MudBlazor.Variant __arg2, int __seq3, global::System.Boolean __arg3, int __seq4, global::System.Linq.Expressions.Expression<global::System.Func<T>> __arg4, int __seq5, T __arg5, int __seq6, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg6)
+        public static void CreateMudNumericField_3<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::System.Boolean __arg1, int __seq2, global::MudBlazor.Variant __arg2, int __seq3, T __arg3, int __seq4, global::System.Linq.Expressions.Expression<global::System.Func<T>> __arg4, int __seq5, T __arg5, int __seq6, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg6)
         {
         __builder.OpenComponent<global::MudBlazor.MudNumericField<T>>(seq);
         __builder.AddComponentParameter(__seq0, "Label", __arg0);
@@ -489,7 +489,7 @@ namespace __Blazor.MileDor.ClientSide.Pages.Product.DialogProduct_Create
         __builder.AddComponentParameter(__seq6, "ValueChanged", __arg6);
         __builder.CloseComponent();
         }
-        public static void CreateMudNumericField_4<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::System.Boolean __arg1, int __seq2, global::MudBlazor.Variant __arg2, int __seq3, global::System.Boolean __arg3, int __seq4, global::System.Linq.Expressions.Expression<global::System.Func<T>> __arg4, int __seq5, T __arg5, int __seq6, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg6)
+        public static void CreateMudNumericField_4<T>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.String __arg0, int __seq1, global::System.Boolean __arg1, int __seq2, global::MudBlazor.Variant __arg2, int __seq3, T __arg3, int __seq4, global::System.Linq.Expressions.Expression<global::System.Func<T>> __arg4, int __seq5, T __arg5, int __seq6, global::Microsoft.AspNetCore.Components.EventCallback<T> __arg6)
         {
         __builder.OpenComponent<global::MudBlazor.MudNumericField<T>>(seq);
         __builder.AddComponentParameter(__seq0, "Label", __arg0);

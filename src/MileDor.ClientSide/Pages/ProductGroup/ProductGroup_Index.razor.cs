@@ -396,6 +396,7 @@ public class ProductGroup_Index : ComponentBase
             this.Text = text;
             this.Icon = icon;
             this.GroupID = groupID;
+            this.Value = groupID.ToString(); // TreeItemData<T> is equal by Value: without it the HashSet keeps one group
             this.IsParent = isParent;
             this.IsChildLVL1 = isChildLVL1;
             this.IsChildLVL2 = isChildLVL2;
