@@ -1,7 +1,6 @@
 extern alias Stub;
 using AngleSharp.Dom;
 using Bunit;
-using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.Extensions.DependencyInjection;
 using System.Text.Json.Nodes;
@@ -12,13 +11,6 @@ namespace MileDor.ClientSide.Tests;
 public class ProductTests : ClientTest
 {
     private static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC");
-
-    // bUnit registers a placeholder IAuthorizationService that AddAuthorizationCore (TryAdd) leaves in place.
-    public ProductTests()
-    {
-        Ctx.Services.AddSingleton<IAuthorizationService, DefaultAuthorizationService>();
-        BunitContext.DefaultWaitTimeout = TimeSpan.FromSeconds(10);
-    }
 
     private List<JsonObject> Table(string name) => Api.Services.GetRequiredService<Stub::MileDor.Api.Stub.Store>().Table(name);
 
