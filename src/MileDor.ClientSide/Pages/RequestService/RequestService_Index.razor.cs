@@ -143,7 +143,15 @@ namespace MileDor.ClientSide.Pages.RequestService
 		}
 		private async Task OpenDialogRequestService_Edit(Guid requestServiceID)
 		{
-
+			var parameters = new DialogParameters<Dialog_RequestService_Create.Dialog_RequestService_Create>();
+			parameters.Add(x => x.PhoneNumber, RequestServiceIEnumerable.First(x => x.RequestServiceID == requestServiceID).Customer.PhoneNumber);
+			var options = new DialogOptions { CloseButton = true, CloseOnEscapeKey = true, MaxWidth = MaxWidth.Medium, NoHeader = false, FullScreen = true, Position = DialogPosition.Center, FullWidth = true };
+			var dialog = await MudDialogService.Show<Dialog_RequestService_Create.Dialog_RequestService_Create>(null, parameters, options).Result;
+			if (dialog.Canceled == false)
+			{
+				await LoadDataFromServer();
+				StateHasChanged();
+			}
 		}
 	}
 

@@ -58,6 +58,7 @@ public partial class Dialog_RequestService_Create
         }
         StateHasChanged(); // بروزرسانی UI
     }
+    [Parameter]
     public string PhoneNumber
     {
         get

@@ -207,7 +207,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
             builder.AddAttribute(1, "class", HalfColumnClass);
             builder.OpenComponent<MudAutocomplete<CapitalViewModel>>(2);
             builder.AddComponentParameter(3, "SelectValueOnTab", true);
-            builder.AddComponentParameter(4, "IsOpenChanged", "CapitalOrCityChangedAsync");
+            builder.AddComponentParameter(4, "OpenChanged", EventCallback.Factory.Create<bool>(this, CapitalOrCityChangedAsync));
             builder.AddComponentParameter(5, "Variant", Variant.Outlined);
             builder.AddComponentParameter(6, "Label", Resource.SelectCapital);
             builder.AddComponentParameter(7, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<CapitalViewModel>>>(Search_capitalAsync));
@@ -230,7 +230,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
             builder.AddAttribute(1, "class", HalfColumnClass);
             builder.OpenComponent<MudAutocomplete<CityViewModel>>(2);
             builder.AddComponentParameter(3, "SelectValueOnTab", true);
-            builder.AddComponentParameter(4, "IsOpenChanged", "CapitalOrCityChangedAsync");
+            builder.AddComponentParameter(4, "OpenChanged", EventCallback.Factory.Create<bool>(this, CapitalOrCityChangedAsync));
             builder.AddComponentParameter(5, "Variant", Variant.Outlined);
             builder.AddComponentParameter(6, "Label", Resource.SelectCity);
             builder.AddComponentParameter(7, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<CityViewModel>>>(Search_cityAsync));

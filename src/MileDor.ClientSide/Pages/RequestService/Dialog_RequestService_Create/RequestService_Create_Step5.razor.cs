@@ -91,7 +91,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
             builder.AddComponentParameter(20, "SortLabel", Resource.SortBy);
             builder.AddComponentParameter(21, "CommitEditTooltip", Resource.Save);
             builder.AddComponentParameter(22, "CancelEditTooltip", Resource.Cancell);
-            builder.AddAttribute(23, "AllowUnsorted", "false");
+            builder.AddAttribute(23, "AllowUnsorted", false);
             builder.AddComponentParameter(24, "OnCommitEditClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { Snackbar.Add(Resource.EditActionSucceded, Severity.Normal); }));
             builder.AddComponentParameter(25, "RowEditPreview", new Action<object>(SetRequestService_DetailIDBeforeSendTheModelToTheServer));
             builder.AddComponentParameter(26, "RowEditCancel", new Action<object>(ResetItemToOriginalValues));
@@ -409,7 +409,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
                 RequestService_DetailViewModels = RequestServiceViewModel.RequestService_Details;
             }
             // get data productgroup to show
-            ApiResponse<List<ProductGroupViewModel>> responseProductGroup = await _IProductGroupRepository.GetAllProductGroupAsync();
+            ApiResponse<List<ProductGroupViewModel>> responseProductGroup = await _IProductGroupRepository.GetAllProductGroupAsync(0);
             if (responseProductGroup.Success)
             {
                 ProductGroupList = responseProductGroup.Data;
