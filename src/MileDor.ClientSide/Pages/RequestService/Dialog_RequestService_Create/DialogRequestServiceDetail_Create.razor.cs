@@ -228,7 +228,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
         {
             await Task.Delay(1);
             return ProductGroupList.Where(x => x.ParentId != null)
-                .Where(x => x.GroupTitle.ToString().Contains(productGroupTitle.ToString(), StringComparison.InvariantCultureIgnoreCase));
+                .Where(x => x.GroupTitle.ToString().Contains((productGroupTitle ?? ""), StringComparison.InvariantCultureIgnoreCase));
         }
     }
 }

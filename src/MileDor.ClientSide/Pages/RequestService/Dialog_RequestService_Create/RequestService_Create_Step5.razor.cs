@@ -434,6 +434,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
             // set requestService_DetailViewModel_EditAction instnace before send this instance to server 
             requestService_DetailViewModel_EditAction.ProductGroupID = ((RequestService_DetailViewModel)obj_RequestService_DetailViewModel).ProductGroupID.Value;
             requestService_DetailViewModel_EditAction.RequestService_DetailID = ((RequestService_DetailViewModel)obj_RequestService_DetailViewModel).RequestService_DetailID;
+            requestService_DetailViewModel_EditAction.Count = ((RequestService_DetailViewModel)obj_RequestService_DetailViewModel).Count;
         }
         // run this function when CommitChanged event raised
         private void ItemHasBeenCommitted(object RequestService_DetailViewModel)
@@ -469,7 +470,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
         private async Task<IEnumerable<ProductGroupViewModel>> Search_productGroupAsync(string productGroupTitle, CancellationToken token)
         {
             await Task.Delay(1);
-            return ProductGroupList.Where(x => x.GroupTitle.Contains(productGroupTitle.ToString(), StringComparison.InvariantCultureIgnoreCase));
+            return ProductGroupList.Where(x => x.GroupTitle.Contains((productGroupTitle ?? ""), StringComparison.InvariantCultureIgnoreCase));
         }
         public async Task OnValidSubmit_EditActionAsync()
         {

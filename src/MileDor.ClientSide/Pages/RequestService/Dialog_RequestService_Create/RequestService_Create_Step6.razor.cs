@@ -59,8 +59,8 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
 
                 if (MudDialog != null)
                     MudDialog.Close(DialogResult.Ok(RequestServiceViewModel));
-                else
-                    Navigation.NavigateTo("/clientside_requestservice/true");
+                else // a full load: MudDialogProvider dismisses, on an in-app navigation, the dialog the next page opens at once
+                    Navigation.NavigateTo("/clientside_requestservice/true", forceLoad: true);
             }
             else
             {
