@@ -2,6 +2,7 @@
 // Customers, their addresses, the seeded provinces ("Capitals") with their cities, and the service requests with their
 // lines. A request records the user who made it, copies his commission percent, and each line copies the product
 // group's install price; the row totals and the request's totals are computed from the lines.
+using System.Globalization;
 using System.Security.Claims;
 using System.Text.Json.Nodes;
 
@@ -148,7 +149,7 @@ public static class RequestServiceEndpoints
                     ["UserId"] = userId,
                     ["IsDone"] = false,
                     ["IsFinalyAndCheckedByCustomerThenCheckedByMainCustomer"] = false,
-                    ["CommissionPercent_Copy"] = commission is JsonValue v && v.TryGetValue<double>(out var percent) ? percent : 0,
+                    ["CommissionPercent_Copy"] = Num(commission),
                     ["RequestServiceDateTIme"] = DateTime.Now,
                     ["CreateDate"] = DateTime.Now,
                     ["UpdateDate"] = DateTime.Now,
@@ -291,6 +292,8 @@ public static class RequestServiceEndpoints
     private static string? Str(JsonNode? node) => node?.GetValue<string>();
     private static Guid Id(JsonNode? node) => node == null ? Guid.Empty : node.GetValue<Guid>();
     private static int? Int(JsonNode? node) => node?.GetValue<int>();
+    // A number however it was stored (an int, a double, a JSON number or its text); absent: 0.
+    private static double Num(JsonNode? node) => double.TryParse(node?.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out var value) ? value : 0;
     private static bool IsFinaly(JsonObject request) => request["IsFinalyAndCheckedByCustomerThenCheckedByMainCustomer"]!.GetValue<bool>();
 
     private static JsonObject? Request(Store store, Guid requestServiceID)
@@ -329,7 +332,7 @@ public static class RequestServiceEndpoints
         var count = Int(body["Count"]) ?? 0;
         if (count < 1)
             return "تعداد باید دست کم ۱ باشد";
-        var price = group["ProductRequestServicePrice"]?.GetValue<double>() ?? 0;
+        var price = Num(group["ProductRequestServicePrice"]);
         line["ProductGroupID"] = Id(group["ProductGroupID"]);
         line["Count"] = count;
         line["ProductRequestServicePrice_Copy"] = price;
@@ -341,7 +344,7 @@ public static class RequestServiceEndpoints
     // Total_Service is the sum of the line totals; no products are sold through a request here.
     private static void ComputeTotals(JsonObject request)
     {
-        var service = request["RequestService_Details"]!.AsArray().Sum(d => d!["TotalRow_RequestService_Detail"]!.GetValue<double>());
+        var service = request["RequestService_Details"]!.AsArray().Sum(d => Num(d!["TotalRow_RequestService_Detail"]));
         request["Total_Service"] = service;
         request["Total_ProductSold"] = 0.0;
         request["Total_Final"] = service;
