@@ -195,6 +195,8 @@ public class RequestServiceTests : ClientTest
         app.WaitForAssertion(() => Assert.Equal("/Gif/icons8-check.gif", app.Find(".mud-dialog img").GetAttribute("src")));
         Assert.Contains("درخواست شما با موفقیت نهایی شد", app.Find(".mud-dialog").TextContent);
         Assert.True(File.Exists(Path.Combine(AppContext.BaseDirectory, "../../../../../src/MileDor.ClientSide/wwwroot/Gif/icons8-check.gif")));
+        await app.InvokeAsync(() => app.Find(".mud-dialog button[aria-label='Close dialog']").Click());
+        app.WaitForAssertion(() => Assert.StartsWith("مریم کریمی 09122222222 در انتظار 3,900,000 پیش‌سفارش 0 ", Assert.Single(Rows(app))));
     }
 
     [Fact]
