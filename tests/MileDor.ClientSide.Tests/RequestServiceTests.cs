@@ -1,7 +1,6 @@
 extern alias Stub;
 using AngleSharp.Dom;
 using Bunit;
-using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using MileDor.ClientSide.Pages.ProductGroup.DTOs;
 using MileDor.ClientSide.Pages.ProductGroup.Repository.Interfaces;
@@ -16,13 +15,6 @@ namespace MileDor.ClientSide.Tests;
 public class RequestServiceTests : ClientTest
 {
     private Guid _cooler12, _cooler18, _heater;
-
-    // bUnit registers a placeholder IAuthorizationService that AddAuthorizationCore (TryAdd) leaves in place.
-    public RequestServiceTests()
-    {
-        Ctx.Services.AddSingleton<IAuthorizationService, DefaultAuthorizationService>();
-        BunitContext.DefaultWaitTimeout = TimeSpan.FromSeconds(10);
-    }
 
     private List<JsonObject> Table(string name) => Api.Services.GetRequiredService<Stub::MileDor.Api.Stub.Store>().Table(name);
     private IRequestServiceRepository Requests => Ctx.Services.GetRequiredService<IRequestServiceRepository>();
