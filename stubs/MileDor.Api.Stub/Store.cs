@@ -1,5 +1,6 @@
 // Stand-in for the MileDor backend API server (not in this repository): its in-memory store.
 // Each table keeps the JSON objects the client sends, with the ids and dates the server assigns.
+using System.Collections.Concurrent;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -42,6 +43,9 @@ public class Store
     public string DataFolder { get; }
     public string ImagesFolder { get; }
     public string LogsFolder { get; }
+
+    // The one-time log-in codes sent by SMS, by mobile number.
+    public ConcurrentDictionary<string, (string Code, DateTime Expires)> OneTimeCodes { get; } = new();
 
     // Every endpoint works on the store under this lock.
     public object Lock { get; } = new();

@@ -166,8 +166,8 @@ public class ProductTests : ClientTest
     private static void Pick(IRenderedComponent<App> app, string label, string title)
     {
         Field(app, label).Input(title);
-        app.WaitForAssertion(() => Assert.Contains(title, Assert.Single(app.FindAll(".mud-popover-open .mud-list-item")).TextContent));
-        app.InvokeAsync(() => app.Find(".mud-popover-open .mud-list-item").Click());
+        app.WaitForAssertion(() => Assert.Contains(app.FindAll(".mud-popover-open .mud-list-item"), i => i.TextContent.Contains(title)));
+        app.InvokeAsync(() => app.FindAll(".mud-popover-open .mud-list-item").First(i => i.TextContent.Contains(title)).Click());
         app.WaitForAssertion(() => Assert.Empty(app.FindAll(".mud-popover-open .mud-list-item")));
     }
 

@@ -1,14 +1,11 @@
 // Stand-in for the MileDor backend API server (not in this repository): log-in with a password or a
 // one-time code sent by SMS, and the Heartbeat that checks the token.
-using System.Collections.Concurrent;
 using System.Text.Json.Nodes;
 
 namespace MileDor.Api.Stub;
 
 public static class AuthEndpoints
 {
-    private static readonly ConcurrentDictionary<string, (string Code, DateTime Expires)> OneTimeCodes = new();
-
     private static JsonObject? ActiveUser(Store store, string field, string? value)
         => store.Table("Users").FirstOrDefault(u => u[field]?.GetValue<string>() == value && u["IsDeleted"]?.GetValue<bool>() != true);
 
@@ -34,7 +31,7 @@ public static class AuthEndpoints
                 if (ActiveUser(store, "PhoneNumber", phoneNumber) == null)
                     return Api.Fail("کاربری با این شماره همراه یافت نشد", false);
             var code = Random.Shared.Next(100000, 1000000).ToString();
-            OneTimeCodes[phoneNumber!] = (code, DateTime.UtcNow.AddMinutes(2));
+            store.OneTimeCodes[phoneNumber!] = (code, DateTime.UtcNow.AddMinutes(2));
             sms.Send(phoneNumber!, $"کد ورود شما: {code}");
             return Api.Ok(true, "کد ورود به شماره همراه شما پیامک شد");
         });
@@ -42,9 +39,9 @@ public static class AuthEndpoints
         auth.MapPost("UserLoginLastStepAsync", (JsonObject body, Store store, Tokens tokens) =>
         {
             var phoneNumber = body["PhoneNumber"]?.GetValue<string>() ?? "";
-            if (!OneTimeCodes.TryGetValue(phoneNumber, out var sent) || sent.Expires < DateTime.UtcNow || sent.Code != body["UID"]?.GetValue<string>())
+            if (!store.OneTimeCodes.TryGetValue(phoneNumber, out var sent) || sent.Expires < DateTime.UtcNow || sent.Code != body["UID"]?.GetValue<string>())
                 return Api.Fail("کد وارد شده اشتباه است یا منقضی شده است");
-            OneTimeCodes.TryRemove(phoneNumber, out _);
+            store.OneTimeCodes.TryRemove(phoneNumber, out _);
             lock (store.Lock)
             {
                 var user = ActiveUser(store, "PhoneNumber", phoneNumber);
