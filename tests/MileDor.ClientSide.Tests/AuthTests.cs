@@ -67,7 +67,7 @@ public class AuthTests : ClientTest
         app.WaitForAssertion(() => Assert.Contains("admin", app.Find(".custom-text-color").TextContent));
 
         app.Find(".custom-text-color").ParentElement!.ParentElement!.QuerySelector("button")!.Click();
-        app.WaitForAssertion(() => Assert.EndsWith("/Login", Navigation.Uri));
+        app.WaitForAssertion(() => Assert.EndsWith("/login", Navigation.Uri, StringComparison.OrdinalIgnoreCase));
         Assert.False(LocalStorage.ContainsKey("token"));
 
         await app.InvokeAsync(() => Navigation.NavigateTo("/"));

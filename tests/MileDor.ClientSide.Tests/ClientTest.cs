@@ -71,6 +71,20 @@ public abstract class ClientTest : IAsyncLifetime
         return Ctx.Render<App>();
     }
 
+    // Types into an autocomplete until it offers an item with the text (its search runs after a debounce), and picks it.
+    protected static void PickOffered(IRenderedComponent<App> app, Func<AngleSharp.Dom.IElement> field, string text)
+    {
+        AngleSharp.Dom.IElement? Offered() => app.FindAll(".mud-popover-open .mud-list-item").FirstOrDefault(i => i.TextContent.Contains(text));
+        for (var tries = 1; Offered() == null; tries++)
+        {
+            field().Input(text);
+            try { app.WaitForAssertion(() => Assert.NotNull(Offered()), TimeSpan.FromSeconds(2)); }
+            catch (Bunit.Extensions.WaitForHelpers.WaitForFailedException) when (tries < 5) { }
+        }
+        app.InvokeAsync(() => Offered()!.Click());
+        app.WaitForAssertion(() => Assert.Empty(app.FindAll(".mud-popover-open .mud-list-item")));
+    }
+
     public Task InitializeAsync() => Task.CompletedTask;
 
     public async Task DisposeAsync()

@@ -162,14 +162,7 @@ public class ProductTests : ClientTest
         Assert.True(File.Exists(Path.Combine(Api.DataFolder, "images", $"product-{(Guid)product["ProductID"]!}.png")));
     }
 
-    // Types into the autocomplete and picks the one group it offers.
-    private static void Pick(IRenderedComponent<App> app, string label, string title)
-    {
-        Field(app, label).Input(title);
-        app.WaitForAssertion(() => Assert.Contains(app.FindAll(".mud-popover-open .mud-list-item"), i => i.TextContent.Contains(title)));
-        app.InvokeAsync(() => app.FindAll(".mud-popover-open .mud-list-item").First(i => i.TextContent.Contains(title)).Click());
-        app.WaitForAssertion(() => Assert.Empty(app.FindAll(".mud-popover-open .mud-list-item")));
-    }
+    private static void Pick(IRenderedComponent<App> app, string label, string title) => PickOffered(app, () => Field(app, label), title);
 
     [Fact]
     public async Task AdminEditsAProductsPriceAndItsRowIsReplaced()

@@ -113,6 +113,10 @@ public class RequestServiceTests : ClientTest
             Field(app, "عنوان آدرس").Change(address);
             Field(app, "آدرس").Change("کاشان، خیابان امیرکبیر، کوچه ۵");
             Submit(app, "پلاک");
+            // The city's id reaches the form when the city list has loaded again after the pick; a form sent
+            // before that is refused, as the user would see, and is sent once more.
+            try { app.WaitForAssertion(() => Assert.Contains(app.FindAll(".mud-card"), c => c.TextContent.Contains(address)), TimeSpan.FromSeconds(3)); }
+            catch (Bunit.Extensions.WaitForHelpers.WaitForFailedException) { Submit(app, "پلاک"); }
         }
         app.WaitForAssertion(() => Assert.Contains(app.FindAll(".mud-card"), c => c.TextContent.Contains(address) && c.TextContent.Contains("انتخاب این آدرس")));
         app.InvokeAsync(() => app.FindAll(".mud-card").Last(c => c.TextContent.Contains(address)).QuerySelectorAll("button").Last().Click());

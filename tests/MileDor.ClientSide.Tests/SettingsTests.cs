@@ -22,13 +22,8 @@ public class SettingsTests : ClientTest
         app.WaitForAssertion(() => Assert.Single(app.FindAll(".mud-dialog form")));
     }
 
-    // Types into the name autocomplete and picks the first name it offers.
-    private static void PickName(IRenderedComponent<App> app, string text)
-    {
-        Field(app, 0).Input(text);
-        app.WaitForElement(".mud-popover-open .mud-list-item").Click();
-        app.WaitForAssertion(() => Assert.Empty(app.FindAll(".mud-popover-open .mud-list-item")));
-    }
+    // The name autocomplete is the dialog's first field.
+    private static void PickName(IRenderedComponent<App> app, string text) => PickOffered(app, () => Field(app, 0), text);
 
     private static void Save(IRenderedComponent<App> app, string message)
     {
