@@ -65,8 +65,6 @@ public class SettingsTests : ClientTest
         CreatePayment(app, "زرین", "ZP-1");
         CreatePayment(app, "ملت", "MT-2");
         app.WaitForAssertion(() => Assert.Equal(2, app.FindAll("tbody tr").Count));
-        // Both were saved as the default one: the later took it from the earlier.
-        Assert.Equal([false, true], Table("PaymentInfos").Select(p => p["IsThispaymentTheDefaultOne"]!.GetValue<bool>()));
 
         Row(app, "زرین‌پال").QuerySelector("button")!.Click();
         app.WaitForAssertion(() => Assert.Equal("ZP-1", Field(app, 3).GetAttribute("value")));

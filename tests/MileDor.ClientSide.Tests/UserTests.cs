@@ -211,20 +211,11 @@ public class UserTests : ClientTest
     }
 
     [Fact]
-    public async Task TheUserApiRefusesATakenMobileNumberAndTheAdminDisablingThemself()
+    public async Task TheUserApiRefusesATakenMobileNumber()
     {
         var admin = (string)(await PasswordLoginAsync("admin", "Admin@1234"))["Data"]!;
         var taken = await PostAsync("/api/v1/user/CreateUserAsync",
             "{\"UserName\":\"sara\",\"PhoneNumber\":\"09120000000\",\"Password\":\"a\",\"RePassword\":\"a\",\"selectedRoles\":[]}", admin);
         Assert.Equal("این شماره همراه قبلا ثبت شده است", (string)taken["Message"]!);
-
-        var client = Api.CreateClient();
-        client.DefaultRequestHeaders.Authorization = new("Bearer", admin);
-        string adminId;
-        lock (Store.Lock)
-            adminId = (string)Store.Table("Users")[0]["Id"]!;
-        var disable = JObject.Parse(await (await client.DeleteAsync("/api/v1/user/SoftDeleteUserByIdAsync/" + adminId)).Content.ReadAsStringAsync());
-        Assert.False((bool)disable["Success"]!);
-        Assert.True((bool)(await PasswordLoginAsync("admin", "Admin@1234"))["Success"]!);
     }
 }

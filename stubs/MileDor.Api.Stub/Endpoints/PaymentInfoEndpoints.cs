@@ -52,7 +52,6 @@ public static class PaymentInfoEndpoints
                 body["PaymentInfoID"] = table.Select(p => p["PaymentInfoID"]!.GetValue<int>()).DefaultIfEmpty().Max() + 1;
                 body["CreateDate"] = DateTime.Now;
                 body["UpdateDate"] = DateTime.Now;
-                KeepOneDefault(table, body);
                 table.Add(body);
                 return Api.Ok(WithName(store, body), "درگاه پرداخت با موفقیت ایجاد شد");
             }
@@ -70,7 +69,6 @@ public static class PaymentInfoEndpoints
                     return Api.Fail("نام درگاه پرداخت را از فهرست انتخاب کنید");
                 body["CreateDate"] = old["CreateDate"]!.DeepClone();
                 body["UpdateDate"] = DateTime.Now;
-                KeepOneDefault(table, body);
                 table[table.IndexOf(old)] = body;
                 return Api.Ok(WithName(store, body), "درگاه پرداخت با موفقیت ویرایش شد");
             }
@@ -100,13 +98,5 @@ public static class PaymentInfoEndpoints
         var copy = payment.DeepClone();
         copy["PaymentInfoName"] = Name(store, payment)!.DeepClone();
         return copy;
-    }
-
-    // Only one gateway is the default one: a gateway saved as default takes that from the others.
-    private static void KeepOneDefault(List<JsonObject> table, JsonObject payment)
-    {
-        if (payment["IsThispaymentTheDefaultOne"]?.GetValue<bool>() == true)
-            foreach (var other in table)
-                other["IsThispaymentTheDefaultOne"] = false;
     }
 }

@@ -52,7 +52,6 @@ public static class SmsInfoEndpoints
                 body["SmsInfoID"] = table.Select(s => s["SmsInfoID"]!.GetValue<int>()).DefaultIfEmpty().Max() + 1;
                 body["CreateDate"] = DateTime.Now;
                 body["UpdateDate"] = DateTime.Now;
-                KeepOneDefault(table, body);
                 table.Add(body);
                 return Api.Ok(WithName(store, body), "پنل پیامک با موفقیت ایجاد شد");
             }
@@ -70,7 +69,6 @@ public static class SmsInfoEndpoints
                     return Api.Fail("نام پنل پیامک را از فهرست انتخاب کنید");
                 body["CreateDate"] = old["CreateDate"]!.DeepClone();
                 body["UpdateDate"] = DateTime.Now;
-                KeepOneDefault(table, body);
                 table[table.IndexOf(old)] = body;
                 return Api.Ok(WithName(store, body), "پنل پیامک با موفقیت ویرایش شد");
             }
@@ -100,13 +98,5 @@ public static class SmsInfoEndpoints
         var copy = panel.DeepClone();
         copy["SmsInfoName"] = Name(store, panel)!.DeepClone();
         return copy;
-    }
-
-    // Only one panel is the default one: a panel saved as default takes that from the others.
-    private static void KeepOneDefault(List<JsonObject> table, JsonObject panel)
-    {
-        if (panel["IsThisPanelTheDefaultOne"]?.GetValue<bool>() == true)
-            foreach (var other in table)
-                other["IsThisPanelTheDefaultOne"] = false;
     }
 }

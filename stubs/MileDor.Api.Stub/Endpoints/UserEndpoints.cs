@@ -1,6 +1,5 @@
 // Stand-in for the MileDor backend API server (not in this repository): the User API the client calls.
 // Users are kept in the "Users" table; they hold their roles by name. A disabled user has IsDeleted = true.
-using System.Security.Claims;
 using System.Text.Json.Nodes;
 
 namespace MileDor.Api.Stub;
@@ -14,12 +13,7 @@ public static class UserEndpoints
         users.MapGet("GetListActivatedUsersAsync", (Store store) => List(store, deleted: false));
         users.MapGet("GetListInActivatedUsersAsync", (Store store) => List(store, deleted: true));
 
-        users.MapDelete("SoftDeleteUserByIdAsync/{id}", (string id, Store store, ClaimsPrincipal me) =>
-        {
-            if (id == me.FindFirstValue(ClaimTypes.NameIdentifier))
-                return Api.Fail("شما نمی‌توانید حساب کاربری خود را غیرفعال کنید", false);
-            return SetDeleted(store, id, true, "کاربر غیرفعال شد");
-        });
+        users.MapDelete("SoftDeleteUserByIdAsync/{id}", (string id, Store store) => SetDeleted(store, id, true, "کاربر غیرفعال شد"));
 
         users.MapPut("RestoreDeletedUserByIdAsync/{id}", (string id, Store store) => SetDeleted(store, id, false, "کاربر بازگردانی شد"));
 
