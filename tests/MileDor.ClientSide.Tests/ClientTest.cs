@@ -78,6 +78,7 @@ public abstract class ClientTest : IAsyncLifetime
         for (var tries = 1; Offered() == null; tries++)
         {
             field().Input(text);
+            field().Change(text); // an autocomplete that is not Immediate takes its text on change
             try { app.WaitForAssertion(() => Assert.NotNull(Offered()), TimeSpan.FromSeconds(2)); }
             catch (Bunit.Extensions.WaitForHelpers.WaitForFailedException) when (tries < 5) { }
         }

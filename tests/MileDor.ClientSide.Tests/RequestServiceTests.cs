@@ -68,24 +68,8 @@ public class RequestServiceTests : ClientTest
 
     private static void Submit(IRenderedComponent<App> app, string label) => app.InvokeAsync(() => Field(app, label).Closest("form")!.Submit());
 
-    // Types into the autocomplete and picks the item (the cities come from the server once the province is chosen).
-    private static void Pick(IRenderedComponent<App> app, string label, string title)
-    {
-        IElement? Item() => app.FindAll(".mud-popover-open .mud-list-item").FirstOrDefault(i => i.TextContent.Contains(title));
-        for (var tries = 0; ; tries++)
-        {
-            Field(app, label).Input(title);
-            Field(app, label).Change(title); // the province and city fields are not Immediate: their text is taken on change
-            try
-            {
-                app.WaitForAssertion(() => Assert.NotNull(Item()), TimeSpan.FromSeconds(1));
-                break;
-            }
-            catch (Bunit.Extensions.WaitForHelpers.WaitForFailedException) when (tries < 10) { }
-        }
-        app.InvokeAsync(() => Item()!.Click());
-        app.WaitForAssertion(() => Assert.Empty(app.FindAll(".mud-popover-open .mud-list-item")));
-    }
+    // The cities come from the server once the province is chosen.
+    private static void Pick(IRenderedComponent<App> app, string label, string title) => PickOffered(app, () => Field(app, label), title);
 
     // Steps 1 to 4: the mobile number, the customer found (or created when a name is given), the address chosen
     // (or first added in Kashan when newAddress), the request.
