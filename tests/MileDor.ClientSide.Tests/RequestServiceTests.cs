@@ -132,6 +132,7 @@ public class RequestServiceTests : ClientTest
         await app.InvokeAsync(() => app.Find(".mb-5 button").Click());
 
         ToStep5(app, "09121111111", "رضا احمدی", newAddress: true);
+        Assert.Contains("mud-dialog-rtl", app.Find(".mud-dialog").ClassList); // its close X sits left, clear of the step arrows
         AddLine(app, "کولر گازی ۱۲۰۰۰", 2);
         AddLine(app, "آبگرمکن دیواری", 1);
         await app.InvokeAsync(() => app.FindAll("tbody tr").Single(r => r.TextContent.Contains("کولر")).QuerySelectorAll("button").Last().Click());

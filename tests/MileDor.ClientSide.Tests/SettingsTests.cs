@@ -127,7 +127,7 @@ public class SettingsTests : ClientTest
 
         app.Find(".mud-dialog form").Submit();
 
-        app.WaitForAssertion(() => Assert.Contains("لطفا شماره ارسال کننده پیام را وارد کنید", app.Find(".validation-errors").TextContent));
+        app.WaitForAssertion(() => Assert.Contains("لطفا کلید خصوصی API را وارد کنید", app.Find(".validation-errors").TextContent));
         Assert.Single(app.FindAll(".mud-dialog"));
         Assert.Empty(Table("SmsInfos"));
     }

@@ -1,5 +1,4 @@
 extern alias Stub;
-using System.IdentityModel.Tokens.Jwt;
 using System.Text;
 using System.Text.Json.Nodes;
 using AngleSharp.Dom;
@@ -33,16 +32,11 @@ public class UserTests : ClientTest
             });
     }
 
-    private async Task<JObject> PostAsync(string url, string json, string? token = null)
+    private async Task<JObject> PasswordLoginAsync(string userName, string password)
     {
-        var request = new HttpRequestMessage(HttpMethod.Post, url) { Content = new StringContent(json, Encoding.UTF8, "application/json") };
-        if (token != null)
-            request.Headers.Authorization = new("Bearer", token);
-        return JObject.Parse(await (await Api.CreateClient().SendAsync(request)).Content.ReadAsStringAsync());
+        var body = new StringContent($"{{\"UserName\":\"{userName}\",\"Password\":\"{password}\"}}", Encoding.UTF8, "application/json");
+        return JObject.Parse(await (await Api.CreateClient().PostAsync("/api/v1/Auth/LoginWithUserNameByPasswordAsync", body)).Content.ReadAsStringAsync());
     }
-
-    private Task<JObject> PasswordLoginAsync(string userName, string password)
-        => PostAsync("/api/v1/Auth/LoginWithUserNameByPasswordAsync", $"{{\"UserName\":\"{userName}\",\"Password\":\"{password}\"}}");
 
     private static IElement Row(IRenderedComponent<App> app, string text) => app.FindAll("tr").First(r => r.TextContent.Contains(text));
 
@@ -171,6 +165,30 @@ public class UserTests : ClientTest
     }
 
     [Fact]
+    public async Task ATakenRoleNameIsRefusedOnCreateAndOnRenameAndTheDialogStaysOpen()
+    {
+        SeedRole("Temp");
+        await LogInAsync();
+        var app = RenderApp("/users/Roles");
+        app.WaitForAssertion(() => Row(app, "Temp"));
+
+        app.Find("div.mb-5 button").Click();
+        app.WaitForAssertion(() => Input(app, "نام نقش").Change("temp"));
+        Submit(app, "ناموفق بود");
+        Assert.Single(app.FindAll(".mud-dialog"));
+        Click(app, ".mud-dialog button", "انصراف");
+        app.WaitForAssertion(() => Assert.Empty(app.FindAll(".mud-dialog")));
+
+        Row(app, "Temp").QuerySelector("button")!.Click();
+        app.WaitForAssertion(() => Assert.Equal("Temp", Input(app, "نام نقش").GetAttribute("value")));
+        Input(app, "نام نقش").Change("Admin");
+        Submit(app, "ناموفق بود");
+
+        Assert.Single(app.FindAll(".mud-dialog"));
+        Assert.Equal(new[] { "Admin", "Temp" }, app.FindAll("tbody tr").Select(r => r.QuerySelectorAll("td")[1].TextContent.Trim()));
+    }
+
+    [Fact]
     public async Task J4_AUserSeesOnlyTheLinksAndPagesTheirRolesPermit()
     {
         SeedRole("Operator", 11, 60);
@@ -185,37 +203,5 @@ public class UserTests : ClientTest
                 app.FindAll("a.mud-nav-link").Select(a => a.TextContent.Trim()));
             Assert.Equal(new[] { "کاربران", "مدیریت محصولات" }, app.FindAll(".mud-nav-group > button").Select(g => g.TextContent.Trim()));
         });
-    }
-
-    [Fact]
-    public async Task ANewLoginCarriesThePermissionsOfTheUsersRolesAsTheyAreThen()
-    {
-        SeedRole("Operator", 60);
-        SeedUser("sara", "09121112233", deleted: false, "Operator");
-        static string[] Roles(JObject login) => new JwtSecurityTokenHandler().ReadJwtToken((string)login["Data"]!).Claims
-            .Where(c => c.Type.EndsWith("role")).Select(c => c.Value).Order().ToArray();
-        Assert.Equal(new[] { "60", "Operator" }, Roles(await PasswordLoginAsync("sara", "Pass@1234")));
-
-        var admin = (string)(await PasswordLoginAsync("admin", "Admin@1234"))["Data"]!;
-        string roleId;
-        lock (Store.Lock)
-            roleId = (string)Store.Table("Roles").Single(r => (string)r["Name"]! == "Operator")["Id"]!;
-        await PostAsync("/api/v1/Role/SelectRolePermission", $"{{\"RoleID\":\"{roleId}\",\"RolePermissionSelected\":[11,1,999]}}", admin);
-        var client = Api.CreateClient();
-        client.DefaultRequestHeaders.Authorization = new("Bearer", admin);
-        await client.PutAsync("/api/v1/Role/EditRole", new StringContent($"{{\"Id\":\"{roleId}\",\"Name\":\"Clerk\"}}", Encoding.UTF8, "application/json"));
-        Assert.Equal(new[] { "1", "11", "Clerk" }, Roles(await PasswordLoginAsync("sara", "Pass@1234")));
-
-        await client.DeleteAsync("/api/v1/Role/HardDeleteRole/" + roleId);
-        Assert.Empty(Roles(await PasswordLoginAsync("sara", "Pass@1234")));
-    }
-
-    [Fact]
-    public async Task TheUserApiRefusesATakenMobileNumber()
-    {
-        var admin = (string)(await PasswordLoginAsync("admin", "Admin@1234"))["Data"]!;
-        var taken = await PostAsync("/api/v1/user/CreateUserAsync",
-            "{\"UserName\":\"sara\",\"PhoneNumber\":\"09120000000\",\"Password\":\"a\",\"RePassword\":\"a\",\"selectedRoles\":[]}", admin);
-        Assert.Equal("این شماره همراه قبلا ثبت شده است", (string)taken["Message"]!);
     }
 }

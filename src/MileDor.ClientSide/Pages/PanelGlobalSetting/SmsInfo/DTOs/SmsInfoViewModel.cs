@@ -99,7 +99,7 @@ namespace MileDor.ClientSide.Pages.PanelGlobalSetting.SmsInfo.DTOs
         [MaxLength(50)]
         public string Password { get; set; }
 
-        [Display(Name = "شماره ارسال کننده پیام")]
+        [Display(Name = "کلید خصوصی API")]
         [DataType(DataType.MultilineText)]
         [Required(ErrorMessage = "لطفا {0} را وارد کنید")]
         [MaxLength(200)]
@@ -155,7 +155,7 @@ namespace MileDor.ClientSide.Pages.PanelGlobalSetting.SmsInfo.DTOs
         [MaxLength(50)]
         public string Password { get; set; }
 
-        [Display(Name = "شماره ارسال کننده پیام")]
+        [Display(Name = "کلید خصوصی API")]
         [DataType(DataType.MultilineText)]
         [Required(ErrorMessage = "لطفا {0} را وارد کنید")]
         [MaxLength(200)]
