@@ -56,11 +56,16 @@ public abstract class ClientTest : IAsyncLifetime
     protected async Task UseCaptchaAsync() => Ctx.JSInterop.Setup<string>("runCaptcha", _ => true).SetResult(await CaptchaTokenAsync());
 
     // Logs in through the API as the given user and stores the token where the client keeps it.
-    protected async Task LogInAsync(string userName = "admin", string password = "Admin@1234")
+    protected async Task<JObject> PasswordLoginAsync(string userName, string password)
     {
         var body = new StringContent($"{{\"UserName\":\"{userName}\",\"Password\":\"{password}\"}}", Encoding.UTF8, "application/json");
         var response = await Api.CreateClient().PostAsync("/api/v1/Auth/LoginWithUserNameByPasswordAsync", body);
-        var token = (string)JObject.Parse(await response.Content.ReadAsStringAsync())["Data"]!;
+        return JObject.Parse(await response.Content.ReadAsStringAsync());
+    }
+
+    protected async Task LogInAsync(string userName = "admin", string password = "Admin@1234")
+    {
+        var token = (string)(await PasswordLoginAsync(userName, password))["Data"]!;
         LocalStorage["token"] = Newtonsoft.Json.JsonConvert.SerializeObject(token);
     }
 

@@ -1,10 +1,8 @@
 extern alias Stub;
-using System.Text;
 using System.Text.Json.Nodes;
 using AngleSharp.Dom;
 using Bunit;
 using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json.Linq;
 using Store = Stub::MileDor.Api.Stub.Store;
 
 namespace MileDor.ClientSide.Tests;
@@ -30,12 +28,6 @@ public class UserTests : ClientTest
                 ["FirstNameAndLastName"] = "کاربر آزمایشی", ["IsDeleted"] = deleted, ["Roles"] = new JsonArray(roles.Select(r => (JsonNode)r).ToArray()),
                 ["CreateDate"] = DateTime.Now, ["UpdateDate"] = DateTime.Now,
             });
-    }
-
-    private async Task<JObject> PasswordLoginAsync(string userName, string password)
-    {
-        var body = new StringContent($"{{\"UserName\":\"{userName}\",\"Password\":\"{password}\"}}", Encoding.UTF8, "application/json");
-        return JObject.Parse(await (await Api.CreateClient().PostAsync("/api/v1/Auth/LoginWithUserNameByPasswordAsync", body)).Content.ReadAsStringAsync());
     }
 
     private static IElement Row(IRenderedComponent<App> app, string text) => app.FindAll("tr").First(r => r.TextContent.Contains(text));
