@@ -66,6 +66,7 @@ public class App : ComponentBase
     {
         var authState = await AuthenticationStateProvider.GetAuthenticationStateAsync();
         IsUserAuthenticated = authState?.User?.Identity?.IsAuthenticated ?? false;
+        AuthenticationStateProvider.AuthenticationStateChanged += async state => IsUserAuthenticated = (await state).User.Identity?.IsAuthenticated ?? false;
 
         if (!IsUserAuthenticated)
         {

@@ -80,6 +80,6 @@ public static class Api
     public static IResult Ok(object? data, string message = "عملیات با موفقیت انجام شد")
         => Results.Json(new { Success = true, Message = message, Data = data });
 
-    public static IResult Fail(string message, object? data = null, int statusCode = StatusCodes.Status200OK)
-        => Results.Json(new { Success = false, Message = message, Data = data }, statusCode: statusCode);
+    public static IResult Fail(string message, object? data = null)
+        => Results.Json(new { Success = false, Message = message, Data = data });
 }

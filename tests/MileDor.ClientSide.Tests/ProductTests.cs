@@ -96,22 +96,24 @@ public class ProductTests : ClientTest
         await LogInAsync();
         var tools = Group("ابزار");
         Group("دریل", tools);
-        Group("بایگانی", Group("لوازم خانگی"), deleted: true);
+        var home = Group("لوازم خانگی");
+        Group("بایگانی", home, deleted: true);
+        Group("فریزر", home, disabled: true);
         var app = WaitFor(RenderApp("/productgroup"), ":لوازم خانگی");
-        Assert.Equal(["سطح صفر :ابزار", "سطح یک :دریل", "سطح صفر :لوازم خانگی"], Tree(app));
+        Assert.Equal(["سطح صفر :ابزار", "سطح یک :دریل", "سطح صفر :لوازم خانگی", "سطح یک :فریزر"], Tree(app));
 
         Open(app, () => NodeButton(app, "ابزار", 0));
         app.WaitForAssertion(() => Assert.Equal("ابزار", Field(app, "عنوان").GetAttribute("value")));
         Field(app, "عنوان").Change("ابزار برقی");
         Check(app, "غیرفعال");
         Save(app, "گروه محصول با موفقیت ویرایش شد");
-        app.WaitForAssertion(() => Assert.Equal(["سطح صفر :ابزار برقی", "سطح یک :دریل", "سطح صفر :لوازم خانگی"], Tree(app)));
+        app.WaitForAssertion(() => Assert.Equal(["سطح صفر :ابزار برقی", "سطح یک :دریل", "سطح صفر :لوازم خانگی", "سطح یک :فریزر"], Tree(app)));
 
         Tab(app, "گروه‌های غیرفعال");
-        app.WaitForAssertion(() => Assert.Equal(["سطح صفر :ابزار برقی"], Tree(app)));
+        app.WaitForAssertion(() => Assert.Equal(["سطح صفر :ابزار برقی", "سطح صفر :فریزر"], Tree(app)));
         Tab(app, "گروه‌های حذف شده");
         app.WaitForAssertion(() => Assert.Equal(["بایگانی"], Tree(app)));
-        Assert.Equal(tools, (Guid)Table("ProductGroups").Single(g => (bool)g["IsDisabled"]!)["ProductGroupID"]!);
+        Assert.Equal(tools, (Guid)Table("ProductGroups").Single(g => (bool)g["IsDisabled"]! && g["ParentId"] == null)["ProductGroupID"]!);
     }
 
     [Fact]
@@ -142,6 +144,11 @@ public class ProductTests : ClientTest
         Open(app, () => app.Find(".mb-5 button"));
         Pick(app, "انتخاب گروه محصول", "لوازم خانگی");
         Pick(app, "انتخاب زیرگروه محصول", "یخچال");
+        Field(app, "انتخاب زیرگروه محصول").Blur();
+        Pick(app, "انتخاب گروه محصول", "ابزار");
+        app.WaitForAssertion(() => Assert.Equal("", Field(app, "انتخاب زیرگروه محصول").GetAttribute("value")));
+        Pick(app, "انتخاب گروه محصول", "لوازم خانگی");
+        Pick(app, "انتخاب زیرگروه محصول", "یخچال");
         Field(app, "عنوان").Change("یخچال ساید");
         Field(app, "قیمت").Change("45000000");
         Field(app, "درصد تخفیف").Change("10");
@@ -169,17 +176,20 @@ public class ProductTests : ClientTest
     {
         await LogInAsync();
         var group = Group("ابزار");
+        var home = Group("لوازم خانگی");
         var id = Guid.NewGuid();
         var created = new DateTime(2024, 1, 2, 3, 4, 5);
         Table("Products").Add(new JsonObject
         {
-            ["ProductID"] = id, ["ProductGroupID"] = group, ["ProductTitle"] = "دریل", ["ProductPrice"] = 3200000, ["Discount"] = 0,
+            ["ProductID"] = id, ["ProductGroupID"] = group, ["Sub_ProductGroupID"] = Group("برقی", group), ["ProductTitle"] = "دریل", ["ProductPrice"] = 3200000, ["Discount"] = 0,
             ["Tax"] = 0, ["ProductDescription"] = "دریل شارژی", ["IsDisabaled"] = false, ["CreateDate"] = created, ["UpdateDate"] = created,
         });
         var app = WaitFor(RenderApp("/product"), "3200000");
 
         Open(app, () => app.FindAll("tbody button").Single());
         app.WaitForAssertion(() => Assert.Equal("ابزار", Field(app, "انتخاب گروه محصول").GetAttribute("value")));
+        Assert.Equal("برقی", Field(app, "انتخاب زیرگروه محصول").GetAttribute("value"));
+        Pick(app, "انتخاب گروه محصول", "لوازم خانگی");
         Field(app, "قیمت").Change("2900000");
         Save(app, "محصول با موفقیت ویرایش شد");
 
@@ -188,6 +198,8 @@ public class ProductTests : ClientTest
         Assert.DoesNotContain("3200000", row);
         var product = Table("Products").Single();
         Assert.Equal(2900000, (double)product["ProductPrice"]!);
+        Assert.Equal(home, (Guid)product["ProductGroupID"]!);
+        Assert.Null(product["Sub_ProductGroupID"]);
         Assert.Equal(created, (DateTime)product["CreateDate"]!);
         Assert.NotEqual(created, (DateTime)product["UpdateDate"]!);
     }

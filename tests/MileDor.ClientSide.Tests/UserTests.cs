@@ -178,6 +178,16 @@ public class UserTests : ClientTest
 
         Assert.Single(app.FindAll(".mud-dialog"));
         Assert.Equal(new[] { "Admin", "Temp" }, app.FindAll("tbody tr").Select(r => r.QuerySelectorAll("td")[1].TextContent.Trim()));
+        Click(app, ".mud-dialog button", "انصراف");
+        app.WaitForAssertion(() => Assert.Empty(app.FindAll(".mud-dialog")));
+
+        // A role removed since the list was read opens empty, and saving it is refused.
+        lock (Store.Lock)
+            Store.Table("Roles").RemoveAll(r => (string?)r["Name"] == "Temp");
+        Row(app, "Temp").QuerySelector("button")!.Click();
+        app.WaitForAssertion(() => Assert.Equal("", Input(app, "نام نقش").GetAttribute("value") ?? ""));
+        Submit(app, "ناموفق بود");
+        Assert.Single(app.FindAll(".mud-dialog"));
     }
 
     [Fact]

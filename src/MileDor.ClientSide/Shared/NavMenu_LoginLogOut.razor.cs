@@ -47,11 +47,11 @@ namespace MileDor.ClientSide.Shared
             var sharedLibVersion = Assembly.GetExecutingAssembly().GetName().Version;
             var serverVersion = typeof(Program).Assembly.GetName().Version;
 
-            Major_Minor = Assembly.GetEntryAssembly().GetName().Version.ToString();
+            Major_Minor = Assembly.GetEntryAssembly().GetName().Version.ToString(2);
             Build = Assembly.GetExecutingAssembly().GetName().Version.Build.ToString();
             Revision = typeof(Program).Assembly.GetName().Version.Revision.ToString();
 
-            Major_Minor_Build_Revision = Major_Minor + Build + Revision;
+            Major_Minor_Build_Revision = Major_Minor + "." + Build + "." + Revision;
         }
 
         private void Login()

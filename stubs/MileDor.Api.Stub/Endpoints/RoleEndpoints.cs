@@ -70,7 +70,7 @@ public static class RoleEndpoints
             lock (store.Lock)
             {
                 if (string.IsNullOrEmpty(name) || Find(store, name: name) != null)
-                    return Api.Fail("نام نقش خالی است یا نقشی با این نام وجود دارد", statusCode: StatusCodes.Status400BadRequest);
+                    return Api.Fail("نام نقش خالی است یا نقشی با این نام وجود دارد");
                 store.Table("Roles").Add(new JsonObject { ["Id"] = Guid.NewGuid().ToString(), ["Name"] = name, ["Permissions"] = new JsonArray() });
                 return Api.Ok(name, "نقش با موفقیت ایجاد شد");
             }
@@ -81,7 +81,7 @@ public static class RoleEndpoints
             lock (store.Lock)
             {
                 var role = Find(store, id);
-                return role == null ? Results.NotFound() : Api.Ok(new { Id = Id(role), Name = Name(role) });
+                return role == null ? Api.Fail("نقش یافت نشد") : Api.Ok(new { Id = Id(role), Name = Name(role) });
             }
         });
 
@@ -93,10 +93,10 @@ public static class RoleEndpoints
             {
                 var role = Find(store, body["Id"]?.GetValue<string>());
                 if (role == null)
-                    return Api.Fail("نقش یافت نشد", statusCode: StatusCodes.Status400BadRequest);
+                    return Api.Fail("نقش یافت نشد");
                 var other = Find(store, name: name);
                 if (string.IsNullOrEmpty(name) || (other != null && other != role))
-                    return Api.Fail("نام نقش خالی است یا نقشی با این نام وجود دارد", statusCode: StatusCodes.Status400BadRequest);
+                    return Api.Fail("نام نقش خالی است یا نقشی با این نام وجود دارد");
                 var oldName = Name(role);
                 foreach (var user in store.Table("Users"))
                     user["Roles"] = new JsonArray(UserEndpoints.RoleNames(user).Select(r => (JsonNode)(r == oldName ? name : r)).ToArray());

@@ -150,9 +150,10 @@ namespace MileDor.ClientSide.Pages.Account
                     _processing=false;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 _processing=false;
+                Snackbar.Add(ex.Message, Severity.Error);
             }
             _processing=false;
         }

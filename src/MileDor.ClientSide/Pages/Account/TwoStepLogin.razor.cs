@@ -21,7 +21,7 @@ namespace MileDor.ClientSide.Pages.Account
 
         protected override async Task OnAfterRenderAsync(bool firstRender)
         {
-            if (!firstRender)
+            if (firstRender)
                 await CheckScreenWidth();
         }
         private async Task CheckScreenWidth()
@@ -32,6 +32,7 @@ namespace MileDor.ClientSide.Pages.Account
                 _orientation = TimelineOrientation.Horizontal; // Small screen: use Horizontal orientation
             else
                 _orientation = TimelineOrientation.Vertical; // Large screen: use Vertical orientation
+            StateHasChanged();
         }
 
         private int _activeStep = 1;

@@ -220,6 +220,7 @@ namespace MileDor.ClientSide.Pages.Account
             ApiResponse<GoogleREspo> googleRespose = await _IAccountRepository.ReVerifyTokenAsync(new TokenViewModel { Token = GoogleToken });
             if (googleRespose.Success)
             {
+                ResponseGoogle = googleRespose.Data.score;
                 if (googleRespose.Data.score > 0.5)
                 {
                     _processing = false;

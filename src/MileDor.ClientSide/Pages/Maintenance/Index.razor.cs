@@ -24,7 +24,7 @@ public partial class Index
     {
         busyImg = true;
         IsDisabled = true;
-        var result = await IMaintenanceRepository.Get_DownloadImageFolderAsZipAsync();
+        using var result = await IMaintenanceRepository.Get_DownloadImageFolderAsZipAsync();
 
         if (!result.IsSuccessStatusCode)
         {
@@ -58,7 +58,7 @@ public partial class Index
         {
             busylog = true;
             IsDisabled = true;
-            var result = await IMaintenanceRepository.Get_DownloadLogFolderAsZipAsync();
+            using var result = await IMaintenanceRepository.Get_DownloadLogFolderAsZipAsync();
 
             if (!result.IsSuccessStatusCode)
             {
@@ -87,6 +87,8 @@ public partial class Index
         catch (Exception ex)
         {
             error = ex.Message;
+            busylog = false;
+            IsDisabled = false;
             throw;
         }
     }
@@ -97,7 +99,7 @@ public partial class Index
         {
             busysql = true;
             IsDisabled = true;
-            var result = await IMaintenanceRepository.Get_DownloadSqlFolderAsZipAsync();
+            using var result = await IMaintenanceRepository.Get_DownloadSqlFolderAsZipAsync();
 
             if (!result.IsSuccessStatusCode)
             {
@@ -125,6 +127,8 @@ public partial class Index
         catch (Exception ex)
         {
             error = ex.Message;
+            busysql = false;
+            IsDisabled = false;
             throw;
         }
     }

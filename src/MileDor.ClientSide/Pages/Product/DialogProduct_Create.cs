@@ -317,6 +317,7 @@ namespace MileDor.ClientSide.Pages.Product
                 default:
                     ThisFileTypeDoesNotSupported_ImgMain = true;
                     model.ImageName_Base64 = null!;
+                    profilePicDataUrl_ImgMain = null!;
                     return;
             }
             ThisFileTypeDoesNotSupported_ImgMain = false;
@@ -389,8 +390,15 @@ namespace MileDor.ClientSide.Pages.Product
             if (selectedProductGroup != null)
             {
                 model.ProductGroupID = selectedProductGroup.ProductGroupID;
+                if (selectedProductSubGroup?.ParentId != model.ProductGroupID)
+                    selectedProductSubGroup = null;
             }
-
+            else
+            {
+                model.ProductGroupID = null;
+                selectedProductSubGroup = null;
+            }
+            ProductSubGroupChanged();
         }
         private async Task<IEnumerable<ProductGroupViewModel>> Search_PruductGroup(string value, CancellationToken token)
         {
@@ -411,7 +419,10 @@ namespace MileDor.ClientSide.Pages.Product
             {
                 model.Sub_ProductGroupID = selectedProductSubGroup.ProductGroupID;
             }
-
+            else
+            {
+                model.Sub_ProductGroupID = null;
+            }
         }
         private async Task<IEnumerable<ProductGroupViewModel>?> Search_PruductSubGroup(string value, CancellationToken token)
         {

@@ -264,11 +264,15 @@ namespace MileDor.ClientSide.Pages.Product;
         if (selectedProductGroup != null)
         {
             model.ProductGroupID = selectedProductGroup.ProductGroupID;
+            if (selectedProductSubGroup?.ParentId != model.ProductGroupID)
+                selectedProductSubGroup = null;
         }
         else
         {
+            model.ProductGroupID = null;
             selectedProductSubGroup = null;
         }
+        ProductSubGroupChanged();
     }
 
     private async Task<IEnumerable<ProductGroupViewModel>> Search_PruductGroup(string value, CancellationToken token)
@@ -293,6 +297,10 @@ namespace MileDor.ClientSide.Pages.Product;
         if (selectedProductSubGroup != null)
         {
             model.Sub_ProductGroupID = selectedProductSubGroup.ProductGroupID;
+        }
+        else
+        {
+            model.Sub_ProductGroupID = null;
         }
     }
 

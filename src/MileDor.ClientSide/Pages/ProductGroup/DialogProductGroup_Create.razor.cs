@@ -310,6 +310,7 @@ namespace MileDor.ClientSide.Pages.ProductGroup
                 default:
                     ThisFileTypeDoesNotSupported_ImgMain = true;
                     model.ImageName_Base64 = null;
+                    profilePicDataUrl_ImgMain = null;
                     return;
             }
             ThisFileTypeDoesNotSupported_ImgMain = false;
@@ -343,6 +344,7 @@ namespace MileDor.ClientSide.Pages.ProductGroup
                 default:
                     ThisFileTypeDoesNotSupported_ImgIcon = true;
                     model.ImageNameIcon_Base64 = null;
+                    profilePicDataUrl_ImgIcon = null;
                     return;
             }
             ThisFileTypeDoesNotSupported_ImgIcon = false;

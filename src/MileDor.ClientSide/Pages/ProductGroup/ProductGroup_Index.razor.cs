@@ -39,7 +39,7 @@ public class ProductGroup_Index : ComponentBase
         if (productGroupList.Any(p => !p.ParentId.HasValue))
         {
             // سطح اول
-            foreach (var group in productGroupList.Where(p => !p.ParentId.HasValue))
+            foreach (var group in productGroupList.Where(p => !p.ParentId.HasValue || !productGroupList.Any(g => g.ProductGroupID == p.ParentId)))
             {
                 var childLVL0 = new List<MudBlazor.TreeItemData<string>>();
                 // سطح دوم
@@ -146,7 +146,7 @@ public class ProductGroup_Index : ComponentBase
         builder.OpenComponent<MudButton>(0);
         builder.AddComponentParameter(1, "tag", true);
         builder.AddComponentParameter(2, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialogProductGroup_Create(null)));
-        builder.AddComponentParameter(3, "Icon", EditIcon);
+        builder.AddComponentParameter(3, "Icon", AddIcon);
         builder.AddComponentParameter(4, "Size", Size.Medium);
         builder.AddComponentParameter(5, "Color", Color.Inherit);
         builder.AddComponentParameter(6, "ChildContent", (RenderFragment)(content => content.AddContent(0, Resource.AddMainGroup)));

@@ -15,7 +15,7 @@ namespace MileDor.ClientSide.Utilities.BaseServices
             _localStorage = localStorage;
         }
 
-        // The key may hold a JSON string (the JWT) or the bool the first OTP step stores there.
+        // The key holds the JWT as a JSON string.
         public async Task<string> GetTokenAsync()
         {
             var value = await _localStorage.GetItemAsStringAsync("token");
@@ -35,6 +35,8 @@ namespace MileDor.ClientSide.Utilities.BaseServices
         public async Task<IEnumerable<Claim>> ParseClaimsFromTokenAsync()
         {
             var token = await GetTokenAsync();
+            if (token?.Split('.').Length != 3)
+                return new List<Claim>();
             var payload = token.Split('.')[1].Replace('-', '+').Replace('_', '/');
             payload = payload.PadRight(payload.Length + (4 - payload.Length % 4) % 4, '=');
             var values = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(Encoding.UTF8.GetString(Convert.FromBase64String(payload)));

@@ -76,7 +76,7 @@ namespace MileDor.ClientSide.Pages.Account.Repository
                     var result = JsonConvert.DeserializeObject<ApiResponse<GoogleREspo>>(responseBody);
                     return result;
                 }
-                return null;
+                return new ApiResponse<GoogleREspo> { Message = Resource.GoogleCaptchaFailed, Success = false };
             }
             catch (Exception ex)
             {
@@ -106,7 +106,7 @@ namespace MileDor.ClientSide.Pages.Account.Repository
                     var responseBody = await response.Content.ReadAsStringAsync();
                     var result = JsonConvert.DeserializeObject<ApiResponse<bool>>(responseBody);
                     if (result.Success)
-                        await _localStorage.SetItemAsync("token", result.Data);
+                        await _localStorage.SetItemAsync("UserLoginFirstStep", result.Data);
                     return result;
                 }
                 else 

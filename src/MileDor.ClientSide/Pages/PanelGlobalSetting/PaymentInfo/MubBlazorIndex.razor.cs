@@ -97,7 +97,7 @@ namespace MileDor.ClientSide.Pages.PanelGlobalSetting.PaymentInfo
                 addButton.OpenComponent<MudIconButton>(10);
                 addButton.AddComponentParameter(11, "Color", Color.Primary);
                 addButton.AddComponentParameter(12, "Icon", Icons.Material.Filled.Add);
-                addButton.AddComponentParameter(13, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(OpenDialogPaymentInfoViewModel_Create)));
+                addButton.AddComponentParameter(13, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(OpenDialogPaymentInfoViewModel_Create)));
                 addButton.CloseComponent();
             }));
             builder.CloseComponent();
@@ -374,7 +374,7 @@ namespace MileDor.ClientSide.Pages.PanelGlobalSetting.PaymentInfo
             }
         }
 
-        private async void OpenDialogPaymentInfoViewModel_Create()
+        private async Task OpenDialogPaymentInfoViewModel_Create()
         {
             var parameters = new DialogParameters<DialogPaymentInfo_Create> { };
             var options = new DialogOptions { CloseButton = true, CloseOnEscapeKey = true, MaxWidth = MaxWidth.Large };

@@ -399,7 +399,7 @@ public class MubBlazorSmsInfoIndex : ComponentBase
 
     #region
 
-    private async void OpenDialogSmsInfoViewModel_Create()
+    private async Task OpenDialogSmsInfoViewModel_Create()
     {
         DialogParameters<DialogSmsInfo_Create> parametersForCreate = new DialogParameters<DialogSmsInfo_Create>();
 

@@ -418,6 +418,11 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
                     customerAddressViewModel_EditModel.CityID = _cityViewModel_Selected.CityID;
                     customerAddressViewModel_CreateModel.CityID = _cityViewModel_Selected.CityID;
                 }
+                else
+                {
+                    customerAddressViewModel_EditModel.CityID = 0;
+                    customerAddressViewModel_CreateModel.CityID = 0;
+                }
 
                 #endregion
             }
@@ -472,8 +477,12 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
             #endregion
 
             _capitalViewModelSelected = CapitalViewModels.SingleOrDefault(x => x.CapitalID == editmodel.CapitalID)!;
-            Capital_CityViewModel = (await _IRequestServiceRepository.GetCityByCapitalName_Step4Async(_capitalViewModelSelected.Capital_Value)).Data!;
-            _cityViewModel_Selected = Capital_CityViewModel.Cities.SingleOrDefault(x => x.CityID == editmodel.CityID)!;
+            ApiResponse<Capital_CityViewModel> result = await _IRequestServiceRepository.GetCityByCapitalName_Step4Async(_capitalViewModelSelected.Capital_Value);
+            if (result.Success)
+            {
+                Capital_CityViewModel = result.Data;
+                _cityViewModel_Selected = Capital_CityViewModel.Cities.SingleOrDefault(x => x.CityID == editmodel.CityID)!;
+            }
         }
 
         #endregion

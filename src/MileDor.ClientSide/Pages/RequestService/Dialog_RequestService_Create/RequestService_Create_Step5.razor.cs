@@ -437,9 +437,9 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
             requestService_DetailViewModel_EditAction.Count = ((RequestService_DetailViewModel)obj_RequestService_DetailViewModel).Count;
         }
         // run this function when CommitChanged event raised
-        private void ItemHasBeenCommitted(object RequestService_DetailViewModel)
+        private async void ItemHasBeenCommitted(object RequestService_DetailViewModel)
         {
-            OnValidSubmit_EditActionAsync();
+            await OnValidSubmit_EditActionAsync();
         }
         private async void ResetItemToOriginalValues(object RequestService_DetailViewModel)
         {

@@ -415,6 +415,7 @@ namespace MileDor.ClientSide.Pages.Users.ActivatedUsers
             {
                 ThisFileTypeDoesNotSupported = true;
                 model.UserProfielImageBase64 = null;
+                profilePicDataUrl = null;
                 return;
             }
 

@@ -74,7 +74,7 @@ namespace MileDor.ClientSide.Pages.Users.ActivatedUsers
                 authorized.OpenComponent<MudIconButton>(0);
                 authorized.AddAttribute(1, "Color", Color.Primary);
                 authorized.AddAttribute(2, "Icon", Icons.Material.Filled.Add);
-                authorized.AddAttribute(3, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(OpenDialogUser_Create)));
+                authorized.AddAttribute(3, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(OpenDialogUser_Create)));
                 authorized.CloseComponent();
             }));
             builder.CloseComponent();
@@ -321,7 +321,7 @@ namespace MileDor.ClientSide.Pages.Users.ActivatedUsers
             }
         }
 
-        private async void OpenDialogUser_Create()
+        private async Task OpenDialogUser_Create()
         {
 
             var parameters = new DialogParameters<Create_ActivatedUsers>();

@@ -105,7 +105,7 @@ namespace MileDor.ClientSide.Pages.Users.Roles
             _processing = true;
           var result = await IRoleRepository.AddRoleAsync(model);
             _processing = false;
-            if (result != null)
+            if (result != null && result.Success)
             {
                 Snackbar.Clear();
                 Snackbar.Configuration.PositionClass = Defaults

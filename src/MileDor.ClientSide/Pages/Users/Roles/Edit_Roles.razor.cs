@@ -105,7 +105,7 @@ namespace MileDor.ClientSide.Pages.Users.Roles
        
         protected override async Task OnInitializedAsync()
         {
-            model = (await IRoleRepository.GetThisRoleByIDAsync(RoleID!)).Data!;
+            model = (await IRoleRepository.GetThisRoleByIDAsync(RoleID!)).Data ?? model;
             
 
         }
@@ -117,7 +117,7 @@ namespace MileDor.ClientSide.Pages.Users.Roles
             _processing = true;
             var result = await IRoleRepository.EditRoleAsync(model);
             _processing = false;
-            if (result != null)
+            if (result != null && result.Success)
             {
                 Snackbar.Clear();
                 Snackbar.Configuration.PositionClass = Defaults
