@@ -7,7 +7,7 @@ using System.Text.Json.Nodes;
 
 namespace MileDor.ClientSide.Tests;
 
-// J11 product groups (/productgroup) and J12 products (/product).
+// Product groups (/productgroup) and products (/product).
 public class ProductTests : ClientTest
 {
     private static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC");

@@ -10,8 +10,8 @@ using System.Text.Json.Nodes;
 
 namespace MileDor.ClientSide.Tests;
 
-// J13 the admin's service requests (/servicerequest and its wizard dialog), J14 the wizard as a page (/makerequestservice),
-// J15 the user's own requests (/clientside_requestservice).
+// The admin's service requests (/servicerequest and its wizard dialog), the wizard as a page (/makerequestservice),
+// the user's own requests (/clientside_requestservice).
 public class RequestServiceTests : ClientTest
 {
     private Guid _cooler12, _cooler18, _heater;

@@ -6,7 +6,7 @@ using System.Text.Json.Nodes;
 
 namespace MileDor.ClientSide.Tests;
 
-// J9 payment gateways (/paymentInfo) and J10 SMS panels (/smsInfo).
+// Payment gateways (/paymentInfo) and SMS panels (/smsInfo).
 public class SettingsTests : ClientTest
 {
     private List<JsonObject> Table(string name) => Api.Services.GetRequiredService<Stub::MileDor.Api.Stub.Store>().Table(name);

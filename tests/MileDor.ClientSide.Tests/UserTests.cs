@@ -3,11 +3,12 @@ using System.Text.Json.Nodes;
 using AngleSharp.Dom;
 using Bunit;
 using Microsoft.Extensions.DependencyInjection;
+using Solvalix_Shared_FrontAndBack.RolesEnum;
 using Store = Stub::MileDor.Api.Stub.Store;
 
 namespace MileDor.ClientSide.Tests;
 
-// Users (J6, J7), roles (J8) and permissions taking effect (J4), through the pages and the stub's User and Role API.
+// Users, roles and permissions taking effect, through the pages and the stub's User and Role API.
 public class UserTests : ClientTest
 {
 
@@ -63,9 +64,9 @@ public class UserTests : ClientTest
     }
 
     [Fact]
-    public async Task J6_AdminCreatesEditsChangesThePasswordOfAndDisablesAUser()
+    public async Task AdminCreatesEditsChangesThePasswordOfAndDisablesAUser()
     {
-        SeedRole("Operator", 60);
+        SeedRole("Operator", (int)PermissionEnum.ProductGroup);
         await LogInAsync();
         var app = RenderApp("/users/ActivatedUsers");
         app.WaitForAssertion(() => Row(app, "admin"));
@@ -108,7 +109,7 @@ public class UserTests : ClientTest
     }
 
     [Fact]
-    public async Task J7_AdminFindsADisabledUserAndRestoresThem()
+    public async Task AdminFindsADisabledUserAndRestoresThem()
     {
         SeedUser("reza", "09123334455", deleted: true);
         await LogInAsync();
@@ -123,7 +124,7 @@ public class UserTests : ClientTest
     }
 
     [Fact]
-    public async Task J8_AdminCreatesRenamesGivesPermissionsToAndDeletesRoles()
+    public async Task AdminCreatesRenamesGivesPermissionsToAndDeletesRoles()
     {
         SeedRole("Temp");
         await LogInAsync();
@@ -152,7 +153,7 @@ public class UserTests : ClientTest
         lock (Store.Lock)
         {
             Assert.Equal(new[] { "Admin", "Operator" }, Store.Table("Roles").Select(r => (string)r["Name"]!));
-            Assert.Equal(new[] { 60, 62 }, Store.Table("Roles")[1]["Permissions"]!.AsArray().Select(p => (int)p!).Order());
+            Assert.Equal(new[] { (int)PermissionEnum.ProductGroup, (int)PermissionEnum.Product }, Store.Table("Roles")[1]["Permissions"]!.AsArray().Select(p => (int)p!).Order());
         }
     }
 
@@ -191,9 +192,9 @@ public class UserTests : ClientTest
     }
 
     [Fact]
-    public async Task J4_AUserSeesOnlyTheLinksAndPagesTheirRolesPermit()
+    public async Task AUserSeesOnlyTheLinksAndPagesTheirRolesPermit()
     {
-        SeedRole("Operator", 11, 60);
+        SeedRole("Operator", (int)PermissionEnum.ActivatedUsers, (int)PermissionEnum.ProductGroup);
         SeedUser("sara", "09121112233", deleted: false, "Operator");
         await LogInAsync("sara", "Pass@1234");
         var app = RenderApp("/users/Roles");
