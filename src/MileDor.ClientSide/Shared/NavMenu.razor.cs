@@ -20,12 +20,6 @@ namespace MileDor.ClientSide.Shared
     using MudBlazor;
     public class NavMenu : ComponentBase
     {
-        private const string HomeIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M10 20v-6h4v6h5v-8h3L12 3 2 12h3v8z\"/>";
-        private const string GridIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M3 3v18h18V3H3zm8 16H5v-6h6v6zm0-8H5V5h6v6zm8 8h-6v-6h6v6zm0-8h-6V5h6v6z\"/>";
-        private const string DashboardIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M3 13h8V3H3v10zm0 8h8v-6H3v6zm10 0h8V11h-8v10zm0-18v6h8V3h-8z\"/>";
-        private const string PeopleIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M16 11c1.66 0 2.99-1.34 2.99-3S17.66 5 16 5c-1.66 0-3 1.34-3 3s1.34 3 3 3zm-8 0c1.66 0 2.99-1.34 2.99-3S9.66 5 8 5C6.34 5 5 6.34 5 8s1.34 3 3 3zm0 2c-2.33 0-7 1.17-7 3.5V19h14v-2.5c0-2.33-4.67-3.5-7-3.5zm8 0c-.29 0-.62.02-.97.05 1.16.84 1.97 1.97 1.97 3.45V19h6v-2.5c0-2.33-4.67-3.5-7-3.5z\"/>";
-        private const string StorageIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M2 20h20v-4H2v4zm2-3h2v2H4v-2zM2 4v4h20V4H2zm4 3H4V5h2v2zm-4 7h20v-4H2v4zm2-3h2v2H4v-2z\"/>";
-
         [Inject]
         AuthenticationStateProvider AuthenticationStateProvider { get; set; }
         MudTheme Theme = new MudTheme();
@@ -73,22 +67,22 @@ namespace MileDor.ClientSide.Shared
             menu.AddComponentParameter(1, "Class", "my-2");
             menu.CloseComponent();
 
-            menu.AddContent(2, NavLink("/", HomeIcon, false, Resource.HomePage));
-            menu.AddContent(3, NavLink("/clientside_requestservice", GridIcon, null, Resource.MyRequestServices));
+            menu.AddContent(2, NavLink("/", Icons.Material.Filled.Home, false, Resource.HomePage));
+            menu.AddContent(3, NavLink("/clientside_requestservice", Icons.Material.Filled.BorderAll, null, Resource.MyRequestServices));
 
             AddPermissionView(menu, 4, PermissionEnum.Dashboard,
-                NavLink("/Dashbord", DashboardIcon, null, Resource.Dashbord), null);
+                NavLink("/Dashbord", Icons.Material.Filled.Dashboard, null, Resource.Dashbord), null);
 
             if (Users > 0)
             {
                 AddNavGroup(menu, 10, Resource.Users, group =>
                 {
                     AddPermissionView(group, 0, PermissionEnum.ActivatedUsers,
-                        NavLink("/users/ActivatedUsers", PeopleIcon, false, Resource.ActivatedUsers), () => Users -= 1);
+                        NavLink("/users/ActivatedUsers", Icons.Material.Filled.People, false, Resource.ActivatedUsers), () => Users -= 1);
                     AddPermissionView(group, 10, PermissionEnum.InactivatedUsers,
-                        NavLink("/users/InactivatedUsers", PeopleIcon, false, Resource.InactivatedUsers), () => Users -= 1);
+                        NavLink("/users/InactivatedUsers", Icons.Material.Filled.People, false, Resource.InactivatedUsers), () => Users -= 1);
                     AddPermissionView(group, 20, PermissionEnum.Roles,
-                        NavLink("/users/Roles", PeopleIcon, false, Resource.Roles), () => Users -= 1);
+                        NavLink("/users/Roles", Icons.Material.Filled.People, false, Resource.Roles), () => Users -= 1);
                 });
             }
 
@@ -97,9 +91,9 @@ namespace MileDor.ClientSide.Shared
                 AddNavGroup(menu, 20, Resource.PanelGlobalSetting, group =>
                 {
                     AddPermissionView(group, 0, PermissionEnum.PaymentInfo,
-                        NavLink("/paymentInfo", GridIcon, false, Resource.PaymentInfoManagement), () => PanelGlobalSetting -= 1);
+                        NavLink("/paymentInfo", Icons.Material.Filled.BorderAll, false, Resource.PaymentInfoManagement), () => PanelGlobalSetting -= 1);
                     AddPermissionView(group, 10, PermissionEnum.InactivatedUsers,
-                        NavLink("/smsInfo", GridIcon, false, Resource.SmsInfoManagement), () => PanelGlobalSetting -= 1);
+                        NavLink("/smsInfo", Icons.Material.Filled.BorderAll, false, Resource.SmsInfoManagement), () => PanelGlobalSetting -= 1);
                 });
             }
 
@@ -108,17 +102,17 @@ namespace MileDor.ClientSide.Shared
                 AddNavGroup(menu, 30, Resource.ProductManagement, group =>
                 {
                     AddPermissionView(group, 0, PermissionEnum.ProductGroup,
-                        NavLink("/productgroup", GridIcon, null, Resource.Management, Resource.ProductGroup), () => Product -= 1);
+                        NavLink("/productgroup", Icons.Material.Filled.BorderAll, null, Resource.Management, Resource.ProductGroup), () => Product -= 1);
                     AddPermissionView(group, 10, PermissionEnum.Product,
-                        NavLink("/product", GridIcon, null, Resource.Management, Resource.Product), () => Product -= 1);
+                        NavLink("/product", Icons.Material.Filled.BorderAll, null, Resource.Management, Resource.Product), () => Product -= 1);
                 });
             }
 
             AddPermissionView(menu, 40, PermissionEnum.ServiceRequest,
-                NavLink("/servicerequest", GridIcon, null, Resource.Management, Resource.ServiceRequest), null);
+                NavLink("/servicerequest", Icons.Material.Filled.BorderAll, null, Resource.Management, Resource.ServiceRequest), null);
 
             AddPermissionView(menu, 50, PermissionEnum.Maintenance,
-                NavLink("/maintenance", StorageIcon, null, Resource.Maintenance), null);
+                NavLink("/maintenance", Icons.Material.Filled.Storage, null, Resource.Maintenance), null);
 
             menu.OpenComponent<MudSpacer>(60);
             menu.CloseComponent();
@@ -129,7 +123,7 @@ namespace MileDor.ClientSide.Shared
             builder.OpenComponent<MudNavGroup>(sequence);
             builder.AddComponentParameter(sequence + 1, "Title", title);
             builder.AddComponentParameter(sequence + 2, "IconColor", Color.Inherit);
-            builder.AddComponentParameter(sequence + 3, "Icon", GridIcon);
+            builder.AddComponentParameter(sequence + 3, "Icon", Icons.Material.Filled.BorderAll);
             builder.AddComponentParameter(sequence + 4, "Expanded", false);
             builder.AddComponentParameter(sequence + 5, "ChildContent", childContent);
             builder.CloseComponent();

@@ -12,10 +12,6 @@ namespace MileDor.ClientSide.Pages.ClientSide_RequestService;
 [Route("/makerequestservice")]
 public class RequestService_Create : ComponentBase
 {
-    private const string BackIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M10 6L8.59 7.41 13.17 12l-4.58 4.59L10 18l6-6z\"/>";
-
-    private const string ServiceIcon = "<path clip-rule=\"evenodd\" d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M22.7 19l-9.1-9.1c.9-2.3.4-5-1.5-6.9-2-2-5-2.4-7.4-1.3L9 6 6 9 1.6 4.7C.4 7.1.9 10.1 2.9 12.1c1.9 1.9 4.6 2.4 6.9 1.5l9.1 9.1c.4.4 1 .4 1.4 0l2.3-2.3c.5-.4.5-1.1.1-1.4z\"/>";
-
     [Inject] private IJSRuntime _IJSRuntime { get; set; } = null!;
 
     private TimelineOrientation _orientation { get; set; }
@@ -75,7 +71,7 @@ public class RequestService_Create : ComponentBase
                 tooltip.OpenComponent<MudIconButton>(0);
                 tooltip.AddComponentParameter(1, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ChangeStep(-1)));
                 tooltip.AddComponentParameter(2, "Disabled", ActiveStep == 1);
-                tooltip.AddComponentParameter(3, "Icon", BackIcon);
+                tooltip.AddComponentParameter(3, "Icon", Icons.Material.Filled.ChevronRight);
                 tooltip.CloseComponent();
             }));
             group.CloseComponent();
@@ -93,7 +89,7 @@ public class RequestService_Create : ComponentBase
         builder.AddAttribute(4, "ChildContent", (RenderFragment)(text =>
         {
             text.OpenComponent<MudIcon>(0);
-            text.AddComponentParameter(1, "Icon", ServiceIcon);
+            text.AddComponentParameter(1, "Icon", Icons.Material.Filled.Build);
             text.AddComponentParameter(2, "Class", "mr-3 mb-n1");
             text.CloseComponent();
             text.AddMarkupContent(3, " ");

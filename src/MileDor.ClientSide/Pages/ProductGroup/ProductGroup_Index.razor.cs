@@ -17,11 +17,6 @@ namespace MileDor.ClientSide.Pages.ProductGroup;
 [Route("/productgroup")]
 public class ProductGroup_Index : ComponentBase
 {
-    private const string EditIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M3 17.25V21h3.75L17.81 9.94l-3.75-3.75L3 17.25zM20.71 7.04c.39-.39.39-1.02 0-1.41l-2.34-2.34c-.39-.39-1.02-.39-1.41 0l-1.83 1.83 3.75 3.75 1.83-1.83z\"/>";
-    private const string AddIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 13h-6v6h-2v-6H5v-2h6V5h2v6h6v2z\"/>";
-    private const string DisabledIcon = "<rect fill=\"none\" height=\"24\" width=\"24\"/><path d=\"M3,3v18h18V3H3z M17,15.59L15.59,17L12,13.41L8.41,17L7,15.59L10.59,12L7,8.41L8.41,7L12,10.59L15.59,7L17,8.41L13.41,12 L17,15.59z\"/>";
-    private const string DeletedIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M0 0h24v24H0V0z\" fill=\"none\"/><path d=\"M6 19c0 1.1.9 2 2 2h8c1.1 0 2-.9 2-2V7H6v12zm2.46-7.12l1.41-1.41L12 12.59l2.12-2.12 1.41 1.41L13.41 14l2.12 2.12-1.41 1.41L12 15.41l-2.12 2.12-1.41-1.41L10.59 14l-2.13-2.12zM15.5 4l-1-1h-5l-1 1H5v2h14V4z\"/>";
-
     private MudTable<ProductGroupViewModel> _table = default!;
 
     [Inject]
@@ -52,13 +47,13 @@ public class ProductGroup_Index : ComponentBase
                         if (productGroupList.Any(g => g.ParentId == subGroup1.ProductGroupID))
                         foreach (var subGroup2 in productGroupList.Where(g => g.ParentId == subGroup1.ProductGroupID).OrderByDescending(g => g.ParentId))
                         {
-                                childLVL1.Add(new TreeItemData($"سطح دو     :{subGroup2.GroupTitle}","<g><rect fill=\"none\" fill-rule=\"evenodd\" height=\"24\" width=\"24\"/><rect fill-rule=\"evenodd\" height=\"2\" width=\"16\" x=\"4\" y=\"11\"/></g>", subGroup2.ProductGroupID, false, false, true));
+                                childLVL1.Add(new TreeItemData($"سطح دو     :{subGroup2.GroupTitle}",Icons.Material.Filled.HorizontalRule, subGroup2.ProductGroupID, false, false, true));
                         }
-                        childLVL0.Add(new TreeItemData($"سطح یک     :{subGroup1.GroupTitle}","<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M12 2C6.47 2 2 6.47 2 12s4.47 10 10 10 10-4.47 10-10S17.53 2 12 2zm0 18c-4.41 0-8-3.59-8-8s3.59-8 8-8 8 3.59 8 8-3.59 8-8 8z\"/>", subGroup1.ProductGroupID, false, true, false) { Children = childLVL1 });
+                        childLVL0.Add(new TreeItemData($"سطح یک     :{subGroup1.GroupTitle}",Icons.Material.Filled.PanoramaFishEye, subGroup1.ProductGroupID, false, true, false) { Children = childLVL1 });
                     }
                 }
 
-                TreeItems.Add(new TreeItemData($"سطح صفر     :{group.GroupTitle}","<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M12 2C6.47 2 2 6.47 2 12s4.47 10 10 10 10-4.47 10-10S17.53 2 12 2z\"/>", group.ProductGroupID, true, false, false) { Children = childLVL0 });
+                TreeItems.Add(new TreeItemData($"سطح صفر     :{group.GroupTitle}",Icons.Material.Filled.Circle, group.ProductGroupID, true, false, false) { Children = childLVL0 });
             }
         }
         else
@@ -67,7 +62,7 @@ public class ProductGroup_Index : ComponentBase
             {
                 var childLVL0 = new List<MudBlazor.TreeItemData<string>>();
                 TreeItems.Add(new TreeItemData(group.GroupTitle,
-                    "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M12 2C6.47 2 2 6.47 2 12s4.47 10 10 10 10-4.47 10-10S17.53 2 12 2z\"/>", group.ProductGroupID, true, false, false)
+                    Icons.Material.Filled.Circle, group.ProductGroupID, true, false, false)
                 { Children = childLVL0 });
             }
         }
@@ -103,8 +98,8 @@ public class ProductGroup_Index : ComponentBase
 
     private List<BreadcrumbItem> _itemsBreadCrumb = new List<BreadcrumbItem>
     {
-        new BreadcrumbItem(Resource.AdminIndex, href: "/admin", icon: "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M10 20v-6h4v6h5v-8h3L12 3 2 12h3v8z\"/>"),
-        new BreadcrumbItem(text: Resource.ProductGroup, href: null, disabled: true, icon: "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 3H5c-1.1 0-2 .9-2 2v14c0 1.1.9 2 2 2h14c1.1 0 2-.9 2-2V5c0-1.1-.9-2-2-2zm-5 14H7v-2h7v2zm3-4H7v-2h10v2zm0-4H7V7h10v2z\"/>")
+        new BreadcrumbItem(Resource.AdminIndex, href: "/admin", icon: Icons.Material.Filled.Home),
+        new BreadcrumbItem(text: Resource.ProductGroup, href: null, disabled: true, icon: Icons.Material.Filled.Article)
     };
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
@@ -146,7 +141,7 @@ public class ProductGroup_Index : ComponentBase
         builder.OpenComponent<MudButton>(0);
         builder.AddComponentParameter(1, "tag", true);
         builder.AddComponentParameter(2, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialogProductGroup_Create(null)));
-        builder.AddComponentParameter(3, "Icon", AddIcon);
+        builder.AddComponentParameter(3, "Icon", Icons.Material.Filled.Add);
         builder.AddComponentParameter(4, "Size", Size.Medium);
         builder.AddComponentParameter(5, "Color", Color.Inherit);
         builder.AddComponentParameter(6, "ChildContent", (RenderFragment)(content => content.AddContent(0, Resource.AddMainGroup)));
@@ -165,8 +160,8 @@ public class ProductGroup_Index : ComponentBase
         }
 
         BuildTabPanel(builder, 4, Resource.AllProductGroup, null);
-        BuildTabPanel(builder, 5, Resource.DisabaledProductGroup, DisabledIcon);
-        BuildTabPanel(builder, 6, Resource.IsDeletedProductGroup, DeletedIcon);
+        BuildTabPanel(builder, 5, Resource.DisabaledProductGroup, Icons.Material.Filled.DisabledByDefault);
+        BuildTabPanel(builder, 6, Resource.IsDeletedProductGroup, Icons.Material.Filled.DeleteForever);
     }
 
     private void BuildTabPanel(RenderTreeBuilder builder, int sequence, string title, string? icon)
@@ -233,17 +228,17 @@ public class ProductGroup_Index : ComponentBase
         builder.AddAttribute(6, "style", "justify-self: end;");
         if (groupItem!.IsParent)
         {
-            BuildGroupButton(builder, 7, Resource.Edit, EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialogProductGroup_Edit(groupItem.GroupID)), EditIcon);
-            BuildGroupButton(builder, 8, Resource.CreateSubGroup, EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialogProductGroup_Create(groupItem.GroupID)), AddIcon);
+            BuildGroupButton(builder, 7, Resource.Edit, EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialogProductGroup_Edit(groupItem.GroupID)), Icons.Material.Filled.Edit);
+            BuildGroupButton(builder, 8, Resource.CreateSubGroup, EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialogProductGroup_Create(groupItem.GroupID)), Icons.Material.Filled.Add);
         }
         else if (groupItem.IsChildLVL1)
         {
-            BuildGroupButton(builder, 9, Resource.Edit, EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialogProductGroup_Edit(groupItem.GroupID)), EditIcon);
-            BuildGroupButton(builder, 10, Resource.CreateSubGroup, EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialogProductGroup_Create(groupItem.GroupID)), AddIcon);
+            BuildGroupButton(builder, 9, Resource.Edit, EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialogProductGroup_Edit(groupItem.GroupID)), Icons.Material.Filled.Edit);
+            BuildGroupButton(builder, 10, Resource.CreateSubGroup, EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialogProductGroup_Create(groupItem.GroupID)), Icons.Material.Filled.Add);
         }
         else if (groupItem.IsChildLVL2)
         {
-            BuildGroupButton(builder, 11, Resource.Edit, EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialogProductGroup_Edit(groupItem.GroupID)), EditIcon);
+            BuildGroupButton(builder, 11, Resource.Edit, EventCallback.Factory.Create<MouseEventArgs>(this, () => OpenDialogProductGroup_Edit(groupItem.GroupID)), Icons.Material.Filled.Edit);
         }
         builder.CloseElement();
         builder.CloseElement();
@@ -319,7 +314,7 @@ public class ProductGroup_Index : ComponentBase
             else
             {
                 Snackbar.Clear();
-                Snackbar.Configuration.PositionClass = "mud-snackbar-location-bottom-start";
+                Snackbar.Configuration.PositionClass = Defaults.Classes.Position.BottomStart;
                 Snackbar.Add(ApiResponseProductGroup.Message, Severity.Error);
             }
 
@@ -331,7 +326,7 @@ public class ProductGroup_Index : ComponentBase
         catch (Exception ex)
         {
             Snackbar.Clear();
-            Snackbar.Configuration.PositionClass = "mud-snackbar-location-bottom-start";
+            Snackbar.Configuration.PositionClass = Defaults.Classes.Position.BottomStart;
             Snackbar.Add(ex.Message, Severity.Error);
         }
     }

@@ -16,21 +16,6 @@ namespace MileDor.ClientSide.Pages.PanelGlobalSetting.SmsInfo;
 [Route("/smsInfo")]
 public class MubBlazorSmsInfoIndex : ComponentBase
 {
-    private const string AddIcon =
-        "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 13h-6v6h-2v-6H5v-2h6V5h2v6h6v2z\"/>";
-
-    private const string SearchIcon =
-        "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M15.5 14h-.79l-.28-.27C15.41 12.59 16 11.11 16 9.5 16 5.91 13.09 3 9.5 3S3 5.91 3 9.5 5.91 16 9.5 16c1.61 0 3.09-.59 4.23-1.57l.27.28v.79l5 4.99L20.49 19l-4.99-5zm-6 0C7.01 14 5 11.99 5 9.5S7.01 5 9.5 5 14 7.01 14 9.5 11.99 14 9.5 14z\"/>";
-
-    private const string CheckCircleIcon =
-        "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M12 2C6.48 2 2 6.48 2 12s4.48 10 10 10 10-4.48 10-10S17.52 2 12 2zm-2 15-5-5 1.41-1.41L10 14.17l7.59-7.59L19 8l-9 9z\"/>";
-
-    private const string RemoveCircleIcon =
-        "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M12 2C6.48 2 2 6.48 2 12s4.48 10 10 10 10-4.48 10-10S17.52 2 12 2zm5 11H7v-2h10v2z\"/>";
-
-    private const string ArrowDropDownIcon =
-        "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M7 10l5 5 5-5z\"/>";
-
     [Inject]
     private ISmsInfoRepository _ISmsInfoRepository { get; set; }
 
@@ -96,7 +81,7 @@ public class MubBlazorSmsInfoIndex : ComponentBase
         {
             authorized.OpenComponent<MudIconButton>(10);
             authorized.AddComponentParameter(11, "Color", Color.Primary);
-            authorized.AddComponentParameter(12, "Icon", AddIcon);
+            authorized.AddComponentParameter(12, "Icon", Icons.Material.Filled.Add);
             authorized.AddComponentParameter(13, "OnClick",
                 EventCallback.Factory.Create<MouseEventArgs>(this, OpenDialogSmsInfoViewModel_Create));
             authorized.CloseComponent();
@@ -134,7 +119,7 @@ public class MubBlazorSmsInfoIndex : ComponentBase
             toolbar.OpenComponent<MudTextField<string>>(34);
             toolbar.AddComponentParameter(35, "Placeholder", Resource.SearchPlaceHolder);
             toolbar.AddComponentParameter(36, "Adornment", Adornment.Start);
-            toolbar.AddComponentParameter(37, "AdornmentIcon", SearchIcon);
+            toolbar.AddComponentParameter(37, "AdornmentIcon", Icons.Material.Filled.Search);
             toolbar.AddComponentParameter(38, "IconSize", Size.Medium);
             toolbar.AddComponentParameter(39, "Class", "mt-0");
             toolbar.AddComponentParameter(40, "Value", searchString1);
@@ -266,14 +251,14 @@ public class MubBlazorSmsInfoIndex : ComponentBase
                 if (context.IsThisPanelTheDefaultOne)
                 {
                     td.OpenComponent<MudIcon>(124);
-                    td.AddComponentParameter(125, "Icon", CheckCircleIcon);
+                    td.AddComponentParameter(125, "Icon", Icons.Material.Filled.CheckCircle);
                     td.AddComponentParameter(126, "Color", Color.Success);
                     td.CloseComponent();
                 }
                 else
                 {
                     td.OpenComponent<MudIcon>(127);
-                    td.AddComponentParameter(128, "Icon", RemoveCircleIcon);
+                    td.AddComponentParameter(128, "Icon", Icons.Material.Filled.RemoveCircle);
                     td.AddComponentParameter(129, "Color", Color.Error);
                     td.CloseComponent();
                 }
@@ -302,7 +287,7 @@ public class MubBlazorSmsInfoIndex : ComponentBase
                         group.CloseComponent();
 
                         group.OpenComponent<MudMenu>(146);
-                        group.AddComponentParameter(147, "Icon", ArrowDropDownIcon);
+                        group.AddComponentParameter(147, "Icon", Icons.Material.Filled.ArrowDropDown);
                         group.AddAttribute(148, "ChildContent", (RenderFragment)(menu =>
                         {
                             menu.OpenComponent<MudMenuItem>(149);

@@ -85,14 +85,14 @@ public class Delete_ActivatedUsers : ComponentBase
         if (state.Success)
         {
             Snackbar!.Clear();
-            Snackbar.Configuration.PositionClass = "mud-snackbar-location-bottom-start";
+            Snackbar.Configuration.PositionClass = Defaults.Classes.Position.BottomStart;
             Snackbar.Add(state.Message, Severity.Success);
             MudDialog!.Close(DialogResult.Ok(UserID));
         }
         else
         {
             Snackbar.Clear();
-            Snackbar.Configuration.PositionClass = "mud-snackbar-location-bottom-start";
+            Snackbar.Configuration.PositionClass = Defaults.Classes.Position.BottomStart;
             Snackbar.Add(state.Message, Severity.Error);
             MudDialog!.Close(DialogResult.Cancel());
         }

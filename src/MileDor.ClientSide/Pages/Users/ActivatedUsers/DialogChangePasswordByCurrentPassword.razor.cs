@@ -162,14 +162,14 @@ public class DialogChangePasswordByCurrentPassword : ComponentBase
         if (state.Success)
         {
             Snackbar!.Clear();
-            Snackbar.Configuration.PositionClass = "mud-snackbar-location-bottom-start";
+            Snackbar.Configuration.PositionClass = Defaults.Classes.Position.BottomStart;
             Snackbar.Add(state.Message, Severity.Success);
             MudDialog!.Close(DialogResult.Ok(UserID));
         }
         else
         {
             Snackbar.Clear();
-            Snackbar.Configuration.PositionClass = "mud-snackbar-location-bottom-start";
+            Snackbar.Configuration.PositionClass = Defaults.Classes.Position.BottomStart;
             Snackbar.Add(state.Message, Severity.Error);
         }
 
