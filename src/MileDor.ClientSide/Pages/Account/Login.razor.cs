@@ -161,8 +161,8 @@ namespace MileDor.ClientSide.Pages.Account
         //Verify Invisble Captcha Token Recive every Time
         private async Task RefreshTokenAsync()
         {
-            string? referh = await JSRuntime.InvokeAsync<string>("runCaptcha", "refresh");
-            GoogleToken = referh; 
+            string? token = await JSRuntime.InvokeAsync<string>("runCaptcha", "refresh");
+            GoogleToken = token; 
         }
 
         //SubmitMethod jsFunction return Token same as RefreshMethod

@@ -219,15 +219,15 @@ namespace MileDor.ClientSide.Pages.Account
 
         private async Task RefreshTokenAsync()
         {
-            string tokenn = await JSRuntime.InvokeAsync<string>("runCaptcha", "refresh");
-            GoogleToken = tokenn;
+            string token = await JSRuntime.InvokeAsync<string>("runCaptcha", "refresh");
+            GoogleToken = token;
         }
         public async Task<string> RunJsTokenAsync()
         {
             try
             {
-                string tokenn = await JSRuntime.InvokeAsync<string>("runCaptcha", "submit");
-                return tokenn;
+                string token = await JSRuntime.InvokeAsync<string>("runCaptcha", "submit");
+                return token;
             }
             catch (Exception ex)
             {

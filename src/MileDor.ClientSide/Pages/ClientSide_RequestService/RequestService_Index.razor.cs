@@ -355,8 +355,8 @@ namespace MileDor.ClientSide.Pages.ClientSide_RequestService
         }
         private async Task OpenDialogRequestService_Create_Final()
         {
-            var parameters1 = new DialogParameters<RequestService_Create_Final>();
-            var options1 = new DialogOptions
+            var parameters = new DialogParameters<RequestService_Create_Final>();
+            var options = new DialogOptions
             {
                 CloseButton = true,
                 CloseOnEscapeKey = true,
@@ -366,7 +366,7 @@ namespace MileDor.ClientSide.Pages.ClientSide_RequestService
                 Position = DialogPosition.Center,
                  FullWidth = true
             };
-            var result = await MudDialogService.Show<RequestService_Create_Final>(null, parameters1, options1).Result;
+            var result = await MudDialogService.Show<RequestService_Create_Final>(null, parameters, options).Result;
 
         }
         #endregion

@@ -82,10 +82,10 @@ namespace MileDor.ClientSide.Pages.ProductGroup
 
         protected override async Task OnInitializedAsync()
         {
-            var datax = await _IProductGroupRepository.GetThisProductGroupByIDAsync(GroupID);
-            if (datax.Success)
+            var result = await _IProductGroupRepository.GetThisProductGroupByIDAsync(GroupID);
+            if (result.Success)
             {
-                model = datax.Data;
+                model = result.Data;
                 profilePicDataUrl_ImgIcon = model.ImageNameIcon_Base64;
                 profilePicDataUrl_ImgMain = model.ImageName_Base64;
             }
@@ -93,7 +93,7 @@ namespace MileDor.ClientSide.Pages.ProductGroup
             {
                 Snackbar.Clear();
                 Snackbar.Configuration.PositionClass = Defaults.Classes.Position.BottomStart;
-                Snackbar.Add(datax.Message, Severity.Error);
+                Snackbar.Add(result.Message, Severity.Error);
             }
         }
         public ProductGroupViewModel model = new ProductGroupViewModel();
@@ -101,20 +101,20 @@ namespace MileDor.ClientSide.Pages.ProductGroup
         {
             _processing = true;
 
-            var datax = await _IProductGroupRepository.EditProductGroupAsync(model);
+            var result = await _IProductGroupRepository.EditProductGroupAsync(model);
             _processing = false;
-            if (datax.Success)
+            if (result.Success)
             {
                 Snackbar.Clear();
                 Snackbar.Configuration.PositionClass = Defaults.Classes.Position.BottomStart;
-                Snackbar.Add(datax.Message, Severity.Success);
+                Snackbar.Add(result.Message, Severity.Success);
                 MudDialog.Close(DialogResult.Ok(model));
             }
             else
             {
                 Snackbar.Clear();
                 Snackbar.Configuration.PositionClass = Defaults.Classes.Position.BottomStart;
-                Snackbar.Add(datax.Message, Severity.Error);
+                Snackbar.Add(result.Message, Severity.Error);
             }
 
         }

@@ -405,14 +405,14 @@ public class MubBlazorSmsInfoIndex : ComponentBase
 
     private async Task OpenDialogSmsInfoViewModel_Edit(int smsInfoID)
     {
-        DialogParameters<DialogSmsInfo_Edit> parametersForCreate = new DialogParameters<DialogSmsInfo_Edit>();
-        parametersForCreate.Add(x => x.SmsInfoID, smsInfoID);
+        DialogParameters<DialogSmsInfo_Edit> parametersForEdit = new DialogParameters<DialogSmsInfo_Edit>();
+        parametersForEdit.Add(x => x.SmsInfoID, smsInfoID);
         DialogOptions maxWidthOption = new DialogOptions()
             { CloseButton = true, CloseOnEscapeKey = true, MaxWidth = MaxWidth.ExtraLarge };
-        var dialogCreate =
+        var dialogEdit =
             await MudDialogService.Show<DialogSmsInfo_Edit>(null,
-                parameters: parametersForCreate, options: maxWidthOption).Result;
-        if (!dialogCreate.Canceled)
+                parameters: parametersForEdit, options: maxWidthOption).Result;
+        if (!dialogEdit.Canceled)
         {
             await LoadDataFromServer();
             StateHasChanged();
@@ -421,14 +421,14 @@ public class MubBlazorSmsInfoIndex : ComponentBase
 
     private async Task OpenDialogSmsInfoViewModel_Delete(int smsInfoID)
     {
-        DialogParameters<DialogSmsInfo_Delete> parametersForCreate = new DialogParameters<DialogSmsInfo_Delete>();
-        parametersForCreate.Add(x => x.SmsInfoID, smsInfoID);
+        DialogParameters<DialogSmsInfo_Delete> parametersForDelete = new DialogParameters<DialogSmsInfo_Delete>();
+        parametersForDelete.Add(x => x.SmsInfoID, smsInfoID);
         DialogOptions maxWidthOption = new DialogOptions()
             { CloseButton = true, CloseOnEscapeKey = true, MaxWidth = MaxWidth.Large };
-        var dialogCreate =
+        var dialogDelete =
             await MudDialogService.Show<DialogSmsInfo_Delete>(null,
-                parameters: parametersForCreate, options: maxWidthOption).Result;
-        if (!dialogCreate.Canceled)
+                parameters: parametersForDelete, options: maxWidthOption).Result;
+        if (!dialogDelete.Canceled)
         {
             await LoadDataFromServer();
             StateHasChanged();

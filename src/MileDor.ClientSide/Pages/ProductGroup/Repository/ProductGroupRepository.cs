@@ -21,9 +21,9 @@ public class ProductGroupRepository : IProductGroupRepository
         var response = await _httpClient.GetAsync(apiUrl + $"GetAllProductGroupAsync/" + activeIndexEnum);
         if (response.IsSuccessStatusCode)
         {
-            var result2 = JsonConvert.DeserializeObject<ApiResponse<List<ProductGroupViewModel>?>>(
+            var result = JsonConvert.DeserializeObject<ApiResponse<List<ProductGroupViewModel>?>>(
                 await response.Content.ReadAsStringAsync());
-            return result2;
+            return result;
         }
         return new ApiResponse<List<ProductGroupViewModel>?>
         {
@@ -37,9 +37,9 @@ public class ProductGroupRepository : IProductGroupRepository
         var response = await _httpClient.GetAsync(apiUrl + $"GetThisProductGroupByIDAsync/" + productGroupID);
         if (response.IsSuccessStatusCode)
         {
-            var result2 = JsonConvert.DeserializeObject<ApiResponse<ProductGroupViewModel?>>(
+            var result = JsonConvert.DeserializeObject<ApiResponse<ProductGroupViewModel?>>(
                 await response.Content.ReadAsStringAsync());
-            return result2;
+            return result;
         }
         return new ApiResponse<ProductGroupViewModel?>
         {
@@ -55,9 +55,9 @@ public class ProductGroupRepository : IProductGroupRepository
         var response = await _httpClient.PostAsync(apiUrl + $"CreateProductGroupAsync", content);
         if (response.IsSuccessStatusCode)
         {
-            var result2 = JsonConvert.DeserializeObject<ApiResponse<ProductGroupViewModel?>>(
+            var result = JsonConvert.DeserializeObject<ApiResponse<ProductGroupViewModel?>>(
                 await response.Content.ReadAsStringAsync());
-            return result2;
+            return result;
         }
         return new ApiResponse<ProductGroupViewModel?>
         {
@@ -73,9 +73,9 @@ public class ProductGroupRepository : IProductGroupRepository
         var response = await _httpClient.PutAsync(apiUrl + $"EditProductGroupAsync", content);
         if (response.IsSuccessStatusCode)
         {
-            var result2 = JsonConvert.DeserializeObject<ApiResponse<ProductGroupViewModel?>>(
+            var result = JsonConvert.DeserializeObject<ApiResponse<ProductGroupViewModel?>>(
                 await response.Content.ReadAsStringAsync());
-            return result2;
+            return result;
         }
         return new ApiResponse<ProductGroupViewModel?>
         {

@@ -358,13 +358,13 @@ namespace MileDor.ClientSide.Pages.Users.ActivatedUsers
                     var index = newList.FindIndex(p => p.id == UserID);
                     if(index != -1)
                     {
-                        var dt = (UserViewModel)result.Data;
-                        newList[index].phoneNumber = dt.PhoneNumber;
-                        newList[index].email = dt.Email;
-                        newList[index].firstNameAndLastName = dt.FirstNameAndLastName;
-                        newList[index].userTellNumber = dt.UserTellNumber;
+                        var editedUser = (UserViewModel)result.Data;
+                        newList[index].phoneNumber = editedUser.PhoneNumber;
+                        newList[index].email = editedUser.Email;
+                        newList[index].firstNameAndLastName = editedUser.FirstNameAndLastName;
+                        newList[index].userTellNumber = editedUser.UserTellNumber;
                         newList[index].updateDate = DateTime.Now;
-                        newList[index].userName = dt.UserName;
+                        newList[index].userName = editedUser.UserName;
                         UserIEnumerable = newList;
                     }
                     StateHasChanged();

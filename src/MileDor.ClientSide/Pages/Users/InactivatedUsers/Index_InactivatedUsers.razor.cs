@@ -272,10 +272,10 @@ public class Index_InactivatedUsers : ComponentBase
         var result = await dialog.Result;
         if (!result.Canceled && UserIEnumerable != null)
         {
-            var updateUserList1 = UserIEnumerable.ToList();
-            updateUserList1.RemoveAll(p => p.id == (string)result.Data);
+            var newList = UserIEnumerable.ToList();
+            newList.RemoveAll(p => p.id == (string)result.Data);
 
-            UserIEnumerable = updateUserList1;
+            UserIEnumerable = newList;
 
             StateHasChanged();
         }

@@ -344,16 +344,16 @@ namespace MileDor.ClientSide.Pages.Users.Roles
             if (!dialog.Canceled)
                 if (RoleViewModelIEnumerable != null)
                 {
-                    List<RoleViewModel> m = RoleViewModelIEnumerable.ToList();
+                    List<RoleViewModel> newList = RoleViewModelIEnumerable.ToList();
 
-                    var indexToChange = m.FindIndex(p => p.Id == roleID);
+                    var indexToChange = newList.FindIndex(p => p.Id == roleID);
 
                     if (indexToChange != -1)
                     {
-                        m[indexToChange].Name = dialog.Data.ToString();
+                        newList[indexToChange].Name = dialog.Data.ToString();
                     }
 
-                    RoleViewModelIEnumerable = m;
+                    RoleViewModelIEnumerable = newList;
 
                     StateHasChanged();
                 }
@@ -378,12 +378,12 @@ namespace MileDor.ClientSide.Pages.Users.Roles
             {
                 if (RoleViewModelIEnumerable != null && (bool)dialog.Data)
                 {
-                    List<RoleViewModel> m = RoleViewModelIEnumerable.ToList();
-                    RoleViewModel? t = m.SingleOrDefault(f => f.Id == roleID);
-                    if (t != null)
+                    List<RoleViewModel> newList = RoleViewModelIEnumerable.ToList();
+                    RoleViewModel? roleToRemove = newList.SingleOrDefault(f => f.Id == roleID);
+                    if (roleToRemove != null)
                     {
-                        m.Remove(t);
-                        RoleViewModelIEnumerable = m;
+                        newList.Remove(roleToRemove);
+                        RoleViewModelIEnumerable = newList;
                         StateHasChanged();
                     }
                 }

@@ -24,20 +24,20 @@ public partial class SelectRolePermissions_Dialog
     public string RoleID { get; set; }
     protected async override Task OnInitializedAsync()
     {
-        var LboookkUp = await IRoleRepository.GetAllPermissionAsync();
-        if (LboookkUp?.Success == true)
+        var permissionsResponse = await IRoleRepository.GetAllPermissionAsync();
+        if (permissionsResponse?.Success == true)
         {
-            Allpermissions = LboookkUp.Data.AsEnumerable().ToHashSet();
+            Allpermissions = permissionsResponse.Data.AsEnumerable().ToHashSet();
         }
 
-        var LoooookkUp = await IRoleRepository.GetAllSelectRolePermissionByRoleIDAsync(RoleID);
-        if (LoooookkUp?.Success == true)
+        var selectedPermissionsResponse = await IRoleRepository.GetAllSelectRolePermissionByRoleIDAsync(RoleID);
+        if (selectedPermissionsResponse?.Success == true)
         {
-            SelectedRolePermission = LoooookkUp.Data.RolePermissionSelected;
+            SelectedRolePermission = selectedPermissionsResponse.Data.RolePermissionSelected;
         }
         else
         {
-            ShowMessage(LoooookkUp?.Message ?? ClientSide.Resources.Resource.Failed, Severity.Error);
+            ShowMessage(selectedPermissionsResponse?.Message ?? ClientSide.Resources.Resource.Failed, Severity.Error);
         }
         selectedRoles = SelectedRolePermission.AsEnumerable().ToHashSet();
         inial_isloaded = true;
@@ -50,9 +50,9 @@ public partial class SelectRolePermissions_Dialog
         _processing = true;
         RolePermissionSelected_ToPost.RoleID = RoleID;
         RolePermissionSelected_ToPost.RolePermissionSelected = selectedRoles.ToList();
-        var LboookkUp = await IRoleRepository.SelectRolePermissionAsync(RolePermissionSelected_ToPost);
+        var result = await IRoleRepository.SelectRolePermissionAsync(RolePermissionSelected_ToPost);
         _processing = false;
-        if (LboookkUp?.Success == true)
+        if (result?.Success == true)
         {
             ShowMessage(ClientSide.Resources.Resource.AllMessage, Severity.Success);
 
