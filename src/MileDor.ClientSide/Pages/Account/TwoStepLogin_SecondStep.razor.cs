@@ -180,7 +180,7 @@ namespace MileDor.ClientSide.Pages.Account
         [Parameter]
         public EventCallback<UserLoginFirstStep_ViewModel> UserLoginFirstStep_ViewModelChanged { get; set; }
 
-        private async Task OnStep1_ResponsecustomerViewModelChanged()
+        private async Task OnUserLoginFirstStep_ViewModelChanged()
         {
             await UserLoginFirstStep_ViewModelChanged.InvokeAsync(UserLoginFirstStep_ViewModel);
         }

@@ -79,9 +79,9 @@ namespace MileDor.ClientSide.Pages.RequestService.Repository
             };
         }
 
-        public async Task<ApiResponse<CustomerAddressViewModel>> CreateCustomerAddress_Step5Async(CustomerAddressViewModel_CreateAction customerViewModel_CreateAction)
+        public async Task<ApiResponse<CustomerAddressViewModel>> CreateCustomerAddress_Step5Async(CustomerAddressViewModel_CreateAction customerAddressViewModel_CreateAction)
         {
-            var content = new StringContent(JsonConvert.SerializeObject(customerViewModel_CreateAction), Encoding.UTF8, "application/json");
+            var content = new StringContent(JsonConvert.SerializeObject(customerAddressViewModel_CreateAction), Encoding.UTF8, "application/json");
 
             var response = await _httpClient.PostAsync($"{apiUrl}CreateCustomerAddress_Step5Async", content);
 

@@ -13,7 +13,7 @@ public partial class SelectRolePermissions_Dialog
 {
     [Inject] private ISnackbar Snackbar { get; set; }
     [Inject] private IRoleRepository IRoleRepository { get; set; }
-    private IEnumerable<int> selectedRoles { get; set; } = new HashSet<int>();
+    private IEnumerable<int> selectedPermissions { get; set; } = new HashSet<int>();
     IEnumerable<PermissionViewModel> Allpermissions = new HashSet<PermissionViewModel>();
     List<int> SelectedRolePermission = new();
     RolePermissionSelectedViewModel RolePermissionSelected_ToPost = new();
@@ -39,7 +39,7 @@ public partial class SelectRolePermissions_Dialog
         {
             ShowMessage(selectedPermissionsResponse?.Message ?? ClientSide.Resources.Resource.Failed, Severity.Error);
         }
-        selectedRoles = SelectedRolePermission.AsEnumerable().ToHashSet();
+        selectedPermissions = SelectedRolePermission.AsEnumerable().ToHashSet();
         inial_isloaded = true;
     }
 
@@ -49,7 +49,7 @@ public partial class SelectRolePermissions_Dialog
     {
         _processing = true;
         RolePermissionSelected_ToPost.RoleID = RoleID;
-        RolePermissionSelected_ToPost.RolePermissionSelected = selectedRoles.ToList();
+        RolePermissionSelected_ToPost.RolePermissionSelected = selectedPermissions.ToList();
         var result = await IRoleRepository.SelectRolePermissionAsync(RolePermissionSelected_ToPost);
         _processing = false;
         if (result?.Success == true)

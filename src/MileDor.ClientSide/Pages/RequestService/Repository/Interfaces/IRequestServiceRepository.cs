@@ -7,7 +7,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Repository.Interfaces
     public interface IRequestServiceRepository
     {
         Task<ApiResponse<List<RequestService_DetailViewModel>>> AddRequestServiceDetail_Step8Async(RequestService_DetailViewModel_CreateAction requestService_DetailViewModel_CreateAction);
-        Task<ApiResponse<CustomerAddressViewModel>> CreateCustomerAddress_Step5Async(CustomerAddressViewModel_CreateAction customerViewModel_CreateAction);
+        Task<ApiResponse<CustomerAddressViewModel>> CreateCustomerAddress_Step5Async(CustomerAddressViewModel_CreateAction customerAddressViewModel_CreateAction);
         Task<ApiResponse<CustomerViewModel>> CreateCustomer_Step2Async(CustomerViewModel_CreateAction customerViewModel_CreateAction);
         Task<ApiResponse<RequestServiceViewModel>> CreateRequestService_Step7Async(RequestServiceViewModel_CreateAction requestServiceViewModel_CreateAction);
         Task<ApiResponse<CustomerAddressViewModel>> EditCustomerAddress_Step5_1Async(CustomerAddressViewModel_EditAction customerAddressViewModel_EditAction);
