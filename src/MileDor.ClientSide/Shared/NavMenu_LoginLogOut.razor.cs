@@ -43,10 +43,6 @@ namespace MileDor.ClientSide.Shared
 
            
             // Get the version of the main project
-            var projectVersion = Assembly.GetEntryAssembly().GetName().Version;
-            var sharedLibVersion = Assembly.GetExecutingAssembly().GetName().Version;
-            var serverVersion = typeof(Program).Assembly.GetName().Version;
-
             Major_Minor = Assembly.GetEntryAssembly().GetName().Version.ToString(2);
             Build = Assembly.GetExecutingAssembly().GetName().Version.Build.ToString();
             Revision = typeof(Program).Assembly.GetName().Version.Revision.ToString();
@@ -61,7 +57,7 @@ namespace MileDor.ClientSide.Shared
         private async Task Logout()
         {
             await LocalStorage.RemoveItemAsync("token");
-            var result = await AuthStateProvider.GetAuthenticationStateAsync();
+            await AuthStateProvider.GetAuthenticationStateAsync();
 
             Login();
         }

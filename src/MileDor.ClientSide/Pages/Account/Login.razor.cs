@@ -42,7 +42,6 @@ namespace MileDor.ClientSide.Pages.Account
         protected override async Task OnInitializedAsync()
         {
             var authState = await _authenticationStateProvider.GetAuthenticationStateAsync();
-            var user = authState?.User;
             if (authState != null && authState.User != null && authState.User.Identity != null)
             {
                 if (authState.User.Identity.IsAuthenticated)

@@ -250,7 +250,7 @@ namespace MileDor.ClientSide.Pages.Account
                 if (response.Success)
                 {
                     await _localStorage.SetItemAsync("token", response.Data);
-                    var authState = await _authenticationStateProvider.GetAuthenticationStateAsync();
+                    await _authenticationStateProvider.GetAuthenticationStateAsync();
                     var user = (await _authenticationStateProvider.GetAuthenticationStateAsync()).User;
                     if (user?.Identity?.IsAuthenticated == true)
                     {

@@ -96,7 +96,7 @@ namespace MileDor.ClientSide.Pages.ClientSide_RequestService
                     toolbar.AddComponentParameter(29, "Size", Size.Medium);
                     toolbar.AddComponentParameter(30, "Class", "mt-0");
                     toolbar.AddComponentParameter(31, "Value", searchString1);
-                    toolbar.AddComponentParameter(32, "ValueChanged", EventCallback.Factory.Create<string>(this, new Action<string>(value => searchString1 = value)));
+                    toolbar.AddComponentParameter(32, "ValueChanged", EventCallback.Factory.Create<string>(this, value => searchString1 = value));
                     toolbar.CloseComponent();
                 }));
 
@@ -252,7 +252,7 @@ namespace MileDor.ClientSide.Pages.ClientSide_RequestService
                     pager.AddAttribute(62, "style", "font-family: Samim-FD");
                     pager.OpenComponent<MudPagination>(63);
                     pager.AddComponentParameter(64, "Style", "font-family: Samim-FD");
-                    pager.AddComponentParameter(65, "SelectedChanged", EventCallback.Factory.Create<int>(this, new Action<int>(PageChanged)));
+                    pager.AddComponentParameter(65, "SelectedChanged", EventCallback.Factory.Create<int>(this, PageChanged));
                     pager.AddComponentParameter(66, "ShowNextButton", false);
                     pager.AddComponentParameter(67, "ShowPreviousButton", false);
                     pager.AddComponentParameter(68, "Count", (_table.GetFilteredItemsCount() + _table.RowsPerPage - 1) / _table.RowsPerPage);
@@ -366,7 +366,7 @@ namespace MileDor.ClientSide.Pages.ClientSide_RequestService
                 Position = DialogPosition.Center,
                  FullWidth = true
             };
-            var result = await MudDialogService.Show<RequestService_Create_Final>(null, parameters, options).Result;
+            await MudDialogService.Show<RequestService_Create_Final>(null, parameters, options).Result;
 
         }
         #endregion

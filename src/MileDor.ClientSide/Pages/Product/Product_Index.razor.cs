@@ -57,7 +57,7 @@ namespace MileDor.ClientSide.Pages.Product
                 authorized.OpenComponent<MudIconButton>(10);
                 authorized.AddAttribute(11, "Color", Color.Primary);
                 authorized.AddAttribute(12, "Icon", Icons.Material.Filled.Add);
-                authorized.AddAttribute(13, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(OpenDialogProduct_Create)));
+                authorized.AddAttribute(13, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OpenDialogProduct_Create));
                 authorized.CloseComponent();
             }));
             builder.CloseComponent();
@@ -209,7 +209,7 @@ namespace MileDor.ClientSide.Pages.Product
             builder.AddAttribute(10, "style", "font-family: Samim-FD");
             builder.OpenComponent<MudPagination>(11);
             builder.AddAttribute(12, "Style", "font-family: Samim-FD");
-            builder.AddAttribute(13, "SelectedChanged", EventCallback.Factory.Create<int>(this, new Action<int>(PageChanged)));
+            builder.AddAttribute(13, "SelectedChanged", EventCallback.Factory.Create<int>(this, PageChanged));
             builder.AddAttribute(14, "ShowNextButton", false);
             builder.AddAttribute(15, "ShowPreviousButton", false);
             builder.AddAttribute(16, "Count", (_table.GetFilteredItemsCount() + _table.RowsPerPage - 1) / _table.RowsPerPage);

@@ -334,7 +334,7 @@ public class ProductGroup_Index : ComponentBase
     private async void OpenDialogProductGroup_Create(Guid? parentID)
     {
         DialogParameters parameters = new DialogParameters();
-        parameters.Add(nameof(DialogProductGroup_Create.ParentID), (Guid?)parentID);
+        parameters.Add(nameof(DialogProductGroup_Create.ParentID), parentID);
 
         var options = new DialogOptions()
         {
@@ -356,7 +356,7 @@ public class ProductGroup_Index : ComponentBase
     private async Task OpenDialogProductGroup_Edit(Guid groupID)
     {
         DialogParameters parameters = new DialogParameters();
-        parameters.Add(nameof(DialogProductGroup_Edit.GroupID), (Guid)groupID);
+        parameters.Add(nameof(DialogProductGroup_Edit.GroupID), groupID);
 
         var options = new DialogOptions()
         {

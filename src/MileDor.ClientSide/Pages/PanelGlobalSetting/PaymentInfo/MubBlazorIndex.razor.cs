@@ -97,7 +97,7 @@ namespace MileDor.ClientSide.Pages.PanelGlobalSetting.PaymentInfo
                 addButton.OpenComponent<MudIconButton>(10);
                 addButton.AddComponentParameter(11, "Color", Color.Primary);
                 addButton.AddComponentParameter(12, "Icon", Icons.Material.Filled.Add);
-                addButton.AddComponentParameter(13, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(OpenDialogPaymentInfoViewModel_Create)));
+                addButton.AddComponentParameter(13, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OpenDialogPaymentInfoViewModel_Create));
                 addButton.CloseComponent();
             }));
             builder.CloseComponent();
@@ -135,7 +135,7 @@ namespace MileDor.ClientSide.Pages.PanelGlobalSetting.PaymentInfo
                     toolBar.AddComponentParameter(38, "IconSize", Size.Medium);
                     toolBar.AddComponentParameter(39, "Class", "mt-0");
                     toolBar.AddComponentParameter(40, "Value", searchString1);
-                    toolBar.AddComponentParameter(41, "ValueChanged", EventCallback.Factory.Create<string>(this, new Action<string>(value => searchString1 = value)));
+                    toolBar.AddComponentParameter(41, "ValueChanged", EventCallback.Factory.Create<string>(this, value => searchString1 = value));
                     toolBar.CloseComponent();
                 }));
 
@@ -312,7 +312,7 @@ namespace MileDor.ClientSide.Pages.PanelGlobalSetting.PaymentInfo
                     pager.AddAttribute(155, "style", "font-family: Samim-FD");
                     pager.OpenComponent<MudPagination>(156);
                     pager.AddComponentParameter(157, "Style", "font-family: Samim-FD");
-                    pager.AddComponentParameter(158, "SelectedChanged", EventCallback.Factory.Create<int>(this, new Action<int>(PageChanged)));
+                    pager.AddComponentParameter(158, "SelectedChanged", EventCallback.Factory.Create<int>(this, PageChanged));
                     pager.AddComponentParameter(159, "ShowNextButton", false);
                     pager.AddComponentParameter(160, "ShowPreviousButton", false);
                     pager.AddComponentParameter(161, "Count", (_table.GetFilteredItemsCount() + _table.RowsPerPage - 1) / _table.RowsPerPage);

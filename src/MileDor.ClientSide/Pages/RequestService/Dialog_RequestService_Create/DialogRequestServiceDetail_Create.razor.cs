@@ -118,7 +118,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
                                 {
                                     actions.OpenComponent<MudButton>(56);
                                     actions.AddAttribute(57, "Disabled", _processing);
-                                    actions.AddAttribute(58, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(OnValidSubmit_CreateActionAsync)));
+                                    actions.AddAttribute(58, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnValidSubmit_CreateActionAsync));
                                     actions.AddAttribute(59, "ButtonType", ButtonType.Button);
                                     actions.AddAttribute(60, "Width", "64px");
                                     actions.AddAttribute(61, "Height", "64px");

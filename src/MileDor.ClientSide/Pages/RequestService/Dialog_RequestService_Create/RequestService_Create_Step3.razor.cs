@@ -217,7 +217,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
             builder.AddComponentParameter(11, "AdornmentIcon", Icons.Material.Filled.Search);
             builder.AddComponentParameter(12, "AdornmentColor", Color.Primary);
             builder.AddComponentParameter(13, "Value", _capitalViewModelSelected);
-            builder.AddComponentParameter(14, "ValueChanged", EventCallback.Factory.Create<CapitalViewModel>(this, new Action<CapitalViewModel>(value => _capitalViewModelSelected = value)));
+            builder.AddComponentParameter(14, "ValueChanged", EventCallback.Factory.Create<CapitalViewModel>(this, value => _capitalViewModelSelected = value));
             builder.CloseComponent();
             builder.CloseElement();
             builder.CloseRegion();
@@ -240,7 +240,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
             builder.AddComponentParameter(11, "AdornmentIcon", Icons.Material.Filled.Search);
             builder.AddComponentParameter(12, "AdornmentColor", Color.Primary);
             builder.AddComponentParameter(13, "Value", _cityViewModel_Selected);
-            builder.AddComponentParameter(14, "ValueChanged", EventCallback.Factory.Create<CityViewModel>(this, new Action<CityViewModel>(value => _cityViewModel_Selected = value)));
+            builder.AddComponentParameter(14, "ValueChanged", EventCallback.Factory.Create<CityViewModel>(this, value => _cityViewModel_Selected = value));
             builder.CloseComponent();
             builder.CloseElement();
             builder.CloseRegion();
@@ -311,7 +311,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
         {
             builder.OpenComponent<MudIconButton>(0);
             builder.AddComponentParameter(1, "Icon", Icons.Material.Filled.Add);
-            builder.AddComponentParameter(2, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(() => CreateAddressByCustomerID(Step1_ResponsecustomerViewModel.CustomerID))));
+            builder.AddComponentParameter(2, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => CreateAddressByCustomerID(Step1_ResponsecustomerViewModel.CustomerID)));
             builder.CloseComponent();
 
             if (AllCustomerAddressViewModels == null)
@@ -335,7 +335,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
                     cardBuilder.AddAttribute(13, "CardHeaderActions", (RenderFragment)(actionsBuilder =>
                     {
                         actionsBuilder.OpenComponent<MudIconButton>(14);
-                        actionsBuilder.AddComponentParameter(15, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(() => EnableEditModeByAddressIDSetAsync(item_address.CustomerAddressID))));
+                        actionsBuilder.AddComponentParameter(15, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => EnableEditModeByAddressIDSetAsync(item_address.CustomerAddressID)));
                         actionsBuilder.AddComponentParameter(16, "Icon", Icons.Material.Filled.Edit);
                         actionsBuilder.AddComponentParameter(17, "Color", Color.Default);
                         actionsBuilder.CloseComponent();
@@ -357,7 +357,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
                     cardBuilder.AddAttribute(26, "ChildContent", (RenderFragment)(actionsBuilder =>
                     {
                         actionsBuilder.OpenComponent<MudButton>(27);
-                        actionsBuilder.AddComponentParameter(28, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(() => GoNextStep(item_address.CustomerAddressID))));
+                        actionsBuilder.AddComponentParameter(28, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => GoNextStep(item_address.CustomerAddressID)));
                         actionsBuilder.AddComponentParameter(29, "Variant", Variant.Text);
                         actionsBuilder.AddComponentParameter(30, "Color", Color.Primary);
                         actionsBuilder.AddAttribute(31, "ChildContent", (RenderFragment)(b => b.AddContent(32, Resource.SelectThisAddress)));

@@ -332,7 +332,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
                 pagerBuilder.AddAttribute(173, "style", "font-family: Samim-FD");
                 pagerBuilder.OpenComponent<MudPagination>(174);
                 pagerBuilder.AddComponentParameter(175, "Style", "font-family: Samim-FD");
-                pagerBuilder.AddComponentParameter(176, "SelectedChanged", EventCallback.Factory.Create<int>(this, new Action<int>(PageChanged)));
+                pagerBuilder.AddComponentParameter(176, "SelectedChanged", EventCallback.Factory.Create<int>(this, PageChanged));
                 pagerBuilder.AddComponentParameter(177, "ShowNextButton", false);
                 pagerBuilder.AddComponentParameter(178, "ShowPreviousButton", false);
                 pagerBuilder.AddComponentParameter(179, "Count", (_table.GetFilteredItemsCount() + _table.RowsPerPage - 1) / _table.RowsPerPage);

@@ -62,7 +62,7 @@ namespace MileDor.ClientSide.Pages.Users.ActivatedUsers
                 dialogBuilder.OpenComponent<EditForm>(5);
                 dialogBuilder.AddComponentParameter(6, "class", "");
                 dialogBuilder.AddComponentParameter(7, "Model", model);
-                dialogBuilder.AddComponentParameter(8, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, new Func<Task>(OnValidSubmit)));
+                dialogBuilder.AddComponentParameter(8, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, OnValidSubmit));
                 dialogBuilder.AddAttribute(9, "ChildContent", (RenderFragment<EditContext>)(editContext => formBuilder =>
                 {
                     formBuilder.OpenComponent<DataAnnotationsValidator>(10);
@@ -242,7 +242,7 @@ namespace MileDor.ClientSide.Pages.Users.ActivatedUsers
                                     contentBuilder.OpenElement(130, "div");
                                     contentBuilder.AddAttribute(131, "class", "col-12 my-4");
                                     contentBuilder.OpenComponent<InputFile>(132);
-                                    contentBuilder.AddComponentParameter(133, "OnChange", EventCallback.Factory.Create<InputFileChangeEventArgs>(this, new Func<InputFileChangeEventArgs, Task>(OnInputFileChanged)));
+                                    contentBuilder.AddComponentParameter(133, "OnChange", EventCallback.Factory.Create<InputFileChangeEventArgs>(this, OnInputFileChanged));
                                     contentBuilder.AddComponentParameter(134, "class", "form-control");
                                     contentBuilder.CloseComponent();
 
@@ -334,7 +334,7 @@ namespace MileDor.ClientSide.Pages.Users.ActivatedUsers
                                     actionsBuilder.CloseComponent();
 
                                     actionsBuilder.OpenComponent<MudButton>(182);
-                                    actionsBuilder.AddComponentParameter(183, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(Cancel)));
+                                    actionsBuilder.AddComponentParameter(183, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Cancel));
                                     actionsBuilder.AddAttribute(184, "ChildContent", (RenderFragment)(buttonBuilder => buttonBuilder.AddContent(185, Resource.Cancell)));
                                     actionsBuilder.CloseComponent();
                                 }));

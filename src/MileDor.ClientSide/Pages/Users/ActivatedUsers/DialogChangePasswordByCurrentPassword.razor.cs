@@ -37,7 +37,7 @@ public class DialogChangePasswordByCurrentPassword : ComponentBase
             content.CloseComponent();
 
             content.OpenComponent<EditForm>(6);
-            content.AddAttribute(7, "Model", (object)model);
+            content.AddAttribute(7, "Model", model);
             content.AddAttribute(8, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, Submit));
             content.AddAttribute(9, "ChildContent", (RenderFragment<EditContext>)(context => form =>
             {

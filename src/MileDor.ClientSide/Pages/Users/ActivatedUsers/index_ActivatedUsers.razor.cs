@@ -74,7 +74,7 @@ namespace MileDor.ClientSide.Pages.Users.ActivatedUsers
                 authorized.OpenComponent<MudIconButton>(0);
                 authorized.AddAttribute(1, "Color", Color.Primary);
                 authorized.AddAttribute(2, "Icon", Icons.Material.Filled.Add);
-                authorized.AddAttribute(3, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(OpenDialogUser_Create)));
+                authorized.AddAttribute(3, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OpenDialogUser_Create));
                 authorized.CloseComponent();
             }));
             builder.CloseComponent();
@@ -243,7 +243,7 @@ namespace MileDor.ClientSide.Pages.Users.ActivatedUsers
             builder.AddAttribute(10, "style", "font-family: Samim-FD");
             builder.OpenComponent<MudPagination>(11);
             builder.AddAttribute(12, "Style", "font-family: Samim-FD");
-            builder.AddAttribute(13, "SelectedChanged", EventCallback.Factory.Create<int>(this, new Action<int>(PageChanged)));
+            builder.AddAttribute(13, "SelectedChanged", EventCallback.Factory.Create<int>(this, PageChanged));
             builder.AddAttribute(14, "ShowNextButton", false);
             builder.AddAttribute(15, "ShowPreviousButton", false);
             builder.AddAttribute(16, "Count", (_table.GetFilteredItemsCount() + _table.RowsPerPage - 1) / _table.RowsPerPage);
