@@ -329,7 +329,7 @@ namespace MileDor.ClientSide.Pages.Product
         {
             model.ImageName_Base64 = string.Empty;
             //Load primitive data
-            await LoadDataFromServer_ProductGroup(0);
+            await LoadDataFromServer_ProductGroup((int)ProductGroup_Index.ActiveIndexEnum.AllProductGroup);
 
         }
         private async Task OnValidSubmitAsync()

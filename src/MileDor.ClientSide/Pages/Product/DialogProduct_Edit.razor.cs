@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 using MileDor.ClientSide.Pages.Product.DTOs;
 using MileDor.ClientSide.Pages.Product.Repository.Interfaces;
+using MileDor.ClientSide.Pages.ProductGroup;
 using MileDor.ClientSide.Pages.ProductGroup.DTOs;
 using MileDor.ClientSide.Pages.ProductGroup.Repository.Interfaces;
 using MileDor.ClientSide.Resources;
@@ -103,7 +104,7 @@ namespace MileDor.ClientSide.Pages.Product;
     {
         model.ImageName_Base64 = string.Empty;
 
-        await LoadDataFromServer_ProductGroup(0);
+        await LoadDataFromServer_ProductGroup((int)ProductGroup_Index.ActiveIndexEnum.AllProductGroup);
 
         var result = await _IProductRepository.GetThisProductByIDAsync(ProductID);
 

@@ -267,7 +267,7 @@ public class ProductGroup_Index : ComponentBase
         try
         {
             _loading = true;
-            await LoadDataFromServer(0);
+            await LoadDataFromServer((int)ActiveIndexEnum.AllProductGroup);
             _loading = false;
         }
         catch (Exception ex)

@@ -1,3 +1,4 @@
+using MileDor.ClientSide.Pages.ProductGroup;
 using MileDor.ClientSide.Pages.ProductGroup.DTOs;
 using MileDor.ClientSide.Pages.ProductGroup.Repository.Interfaces;
 using MileDor.ClientSide.Pages.RequestService.DTOs;
@@ -170,7 +171,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
         protected override async Task OnInitializedAsync()
         {
             requestService_DetailViewModel_CreateAction.RequestServiceID = RequestServiceID;
-            ProductGroupList = (await _IProductGroupRepository.GetAllProductGroupAsync(0)).Data;
+            ProductGroupList = (await _IProductGroupRepository.GetAllProductGroupAsync((int)ProductGroup_Index.ActiveIndexEnum.AllProductGroup)).Data;
         }
 
         public async Task OnValidSubmit_CreateActionAsync()

@@ -17,6 +17,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
     using MileDor.ClientSide;
     using MileDor.ClientSide.Pages.Product.DTOs;
     using MileDor.ClientSide.Pages.Product.Repository.Interfaces;
+    using MileDor.ClientSide.Pages.ProductGroup;
     using MileDor.ClientSide.Pages.ProductGroup.DTOs;
     using MileDor.ClientSide.Pages.ProductGroup.Repository.Interfaces;
     using MileDor.ClientSide.Pages.RequestService.DTOs;
@@ -409,7 +410,7 @@ namespace MileDor.ClientSide.Pages.RequestService.Dialog_RequestService_Create
                 RequestService_DetailViewModels = RequestServiceViewModel.RequestService_Details;
             }
             // get data productgroup to show
-            ApiResponse<List<ProductGroupViewModel>> responseProductGroup = await _IProductGroupRepository.GetAllProductGroupAsync(0);
+            ApiResponse<List<ProductGroupViewModel>> responseProductGroup = await _IProductGroupRepository.GetAllProductGroupAsync((int)ProductGroup_Index.ActiveIndexEnum.AllProductGroup);
             if (responseProductGroup.Success)
             {
                 ProductGroupList = responseProductGroup.Data;
